@@ -1,0 +1,9 @@
+/// <summary>
+/// 图片格式
+/// </summary>
+public enum IMGFormat
+	{
+		Tga = 0,
+    
+		Jpg = 1
+	}

@@ -1,0 +1,9 @@
+/*
+ * Adds nothing, giving BackgroundPlaneAbstractBehaviour a concrete class that Unity can attach.
+ */
+namespace Vuforia
+{
+    public class BackgroundPlaneBehaviour : BackgroundPlaneAbstractBehaviour
+    {
+    }
+}

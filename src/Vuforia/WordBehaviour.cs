@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Vuforia
+{
+    public class WordBehaviour :
+        WordAbstractBehaviour
+
+    {
+    }
+}
