@@ -263,7 +263,7 @@ public partial class ARPaint_status : MonoBehaviour
         }
         UIAudio.audio_unlock.Play();
         _unfreee_all();
-        if (act_obj_freeze != ActObj.A_INIT && act_obj_cur != act_obj_freeze)
+        if (act_obj_freeze != ActObj.NONE && act_obj_cur != act_obj_freeze)
         {
             if (tmp_ar_obj != null && !_need_pause_track())
             {
@@ -279,7 +279,7 @@ public partial class ARPaint_status : MonoBehaviour
         if (!_can_play()) {
             return;
         }
-        if (act_obj_cur == ActObj.A_INIT || act_obj_cur == ActObj.A_MAX)
+        if (act_obj_cur == ActObj.NONE || act_obj_cur == ActObj.A_MAX)
         {
             if (help_scan_done == 0) {
                 StartCoroutine(_handle_helps_scan_once());
@@ -313,7 +313,7 @@ public partial class ARPaint_status : MonoBehaviour
             return;
         }
 
-        if (act_obj_cur == ActObj.A_INIT || act_obj_cur == ActObj.A_MAX)
+        if (act_obj_cur == ActObj.NONE || act_obj_cur == ActObj.A_MAX)
         {
             if (help_scan_done == 0) {
                 StartCoroutine(_handle_helps_scan_once());
@@ -333,7 +333,7 @@ public partial class ARPaint_status : MonoBehaviour
                 tmp_int = 1;
             }
         }
-        if (act_obj_freeze != ActObj.A_INIT)
+        if (act_obj_freeze != ActObj.NONE)
         {
             tmp_int = 1;
         }
@@ -405,7 +405,7 @@ public partial class ARPaint_status : MonoBehaviour
 
     private void _load_di()
     {
-        if (act_obj_cur == ActObj.A_INIT)
+        if (act_obj_cur == ActObj.NONE)
         {
             return;
         }
@@ -558,7 +558,7 @@ public partial class ARPaint_status : MonoBehaviour
         stop_all_env_fx();
     }
     private void _name_clip_load() {
-        if (act_obj_cur == ActObj.A_INIT) {return;}
+        if (act_obj_cur == ActObj.NONE) {return;}
         if (name_ch_clip == null)
         {
             name_ch_clip = Resources.Load<AudioClip>("aus/name_ch_" + ((int)act_obj_cur).ToString("D2"));
@@ -593,7 +593,7 @@ public partial class ARPaint_status : MonoBehaviour
 
     private void _read_clip_load()
     {
-        if (act_obj_cur == ActObj.A_INIT) { return; }
+        if (act_obj_cur == ActObj.NONE) { return; }
         if (read_ch_clip == null)
         {
             read_ch_clip = Resources.Load<AudioClip>("aus/ch_read_" + ((int)act_obj_cur).ToString("D2"));
@@ -619,7 +619,7 @@ public partial class ARPaint_status : MonoBehaviour
     }
 
     private void _play_speak_sound() {
-        if (act_obj_cur == ActObj.A_INIT || act_obj_cur == ActObj.A_MAX) {return;}
+        if (act_obj_cur == ActObj.NONE || act_obj_cur == ActObj.A_MAX) {return;}
         switch (speech_type) {
             case 0:
                 speak_audio.PlayOneShot(read_ch_clip, 1.0f);
@@ -642,7 +642,7 @@ public partial class ARPaint_status : MonoBehaviour
     }
 
     private void play_names_sound() {
-        if (act_obj_cur == ActObj.A_INIT || act_obj_cur == ActObj.A_MAX) {return;}
+        if (act_obj_cur == ActObj.NONE || act_obj_cur == ActObj.A_MAX) {return;}
         switch (speech_type) {
             case 0:
                 name_audio.PlayOneShot(name_ch_clip, 1.0f);

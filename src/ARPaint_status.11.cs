@@ -9,7 +9,6 @@ using cn.sharesdk.unity3d;
 using cn.sharerec;
 using SimpleJSON;
 using UnityEngine.Networking;
-using CloudPic;
 
 
 public partial class ARPaint_status : MonoBehaviour {
@@ -516,7 +515,7 @@ public partial class ARPaint_status : MonoBehaviour {
 
 	#region DIY
 	public void bu_diy_func() {
-		if (act_obj_cur == ROLE_TYPE.BG_WAVE_PIC)
+		if (act_obj_cur == ActObj.NONE)
 			return;
 
 		if (obj_has_diy [(int)act_obj_cur] == 0) {
@@ -614,7 +613,7 @@ public partial class ARPaint_status : MonoBehaviour {
 				diy_working = 2;
 
 				if (cur_game_stat == GameState.IN_SCAN) {
-					if (freeze_stat == FreezeState.UNFREEZO) {
+					if (freeze_stat == FreezeState.INIT) {
 						_freeze_all ();
 					}
 					ScanUI.collect_all_buttons ();

@@ -288,7 +288,7 @@ public partial class ARPaint_status : MonoBehaviour
 
 	public void bu_notes_in_home()
 	{
-		uiSets.show_notes(enable: false);
+		uiSets.show_notes(toShow: false);
 	}
 
 	public void enter_scan_ui()
@@ -303,7 +303,7 @@ public partial class ARPaint_status : MonoBehaviour
 		}
 		if (!web_cam_enabled)
 		{
-			uiSets.show_notes(enable: true);
+			uiSets.show_notes(toShow: true);
 			if (camera_note_sound != null && !camera_note_sound.isPlaying)
 			{
 				camera_note_sound.Play();
@@ -385,7 +385,7 @@ public partial class ARPaint_status : MonoBehaviour
 		if (note_retry < 2)
 		{
 			note_retry = 0;
-			StartCoroutine(check_mute_key(first_show: true));
+			StartCoroutine(check_mute_key(last_time: true));
 		}
 		StartCoroutine(_handle_helps_scan());
 	}

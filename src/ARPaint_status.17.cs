@@ -42,8 +42,8 @@ public partial class ARPaint_status : MonoBehaviour
     }
 
     /// <summary>
-    /// NONE is 0 and A_MAX is 30, one past A_TRUCK, so A_MAX equals the count of the named entries
-    /// after NONE.
+    /// NONE is 0 and A_MAX is 31, one past A_TRUCK, so A_MAX equals the count of the entries before
+    /// it, the size of the arrays indexed by ActObj.
     /// </summary>
     private enum ActObj
     {

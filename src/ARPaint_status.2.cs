@@ -147,7 +147,7 @@ public partial class ARPaint_status : MonoBehaviour
 
 	public void bu_play_ani()
 	{
-		if (act_obj_cur == ActObj.A_NONE || act_obj_cur == ActObj.A_MAX) {
+		if (act_obj_cur == ActObj.NONE || act_obj_cur == ActObj.A_MAX) {
 			if (help_scan_done == 0) {
 				StartCoroutine (_handle_helps_scan_once ());
 			} else {
@@ -313,7 +313,7 @@ public partial class ARPaint_status : MonoBehaviour
 		if (cur_game_stat != GameState.IN_SCAN) {
 			return;
 		}
-		if (act_obj_cur == ActObj.A_NONE || scan_obj == null) {
+		if (act_obj_cur == ActObj.NONE || scan_obj == null) {
 			return;
 		}
 		if (hide_place) {
@@ -359,7 +359,7 @@ public partial class ARPaint_status : MonoBehaviour
 		if (cur_game_stat != GameState.IN_SCAN) {
 			return;
 		}
-		if (act_obj_cur == ActObj.A_NONE || scan_obj == null) {
+		if (act_obj_cur == ActObj.NONE || scan_obj == null) {
 			hunting_stat = 0;
 			return;
 		}
@@ -419,7 +419,7 @@ public partial class ARPaint_status : MonoBehaviour
 
 		switch (cur_game_stat) {
 		case GameState.IN_SCAN:
-			if (act_obj_cur == ActObj.A_NONE || act_obj_cur == ActObj.A_MAX || tmp_ar_obj == null) { break; }
+			if (act_obj_cur == ActObj.NONE || act_obj_cur == ActObj.A_MAX || tmp_ar_obj == null) { break; }
 			if (hunting_stat != 0) { break; }
 			if(freeze_cam.depth>1f) {
 				cur_cam=freeze_cam;
@@ -461,7 +461,7 @@ public partial class ARPaint_status : MonoBehaviour
 			}
 			break;
 		case GameState.IN_WORKS:
-			if (act_obj_cur == ActObj.A_NONE || act_obj_cur == ActObj.A_MAX) { break; }
+			if (act_obj_cur == ActObj.NONE || act_obj_cur == ActObj.A_MAX) { break; }
 			cur_cam = ShowingCam;
 			target_transform = ar_objs [(int)act_obj_cur].scan_obj.transform;
 			if (Lean.LeanTouch.Fingers.Count<2)

@@ -49,7 +49,7 @@ public partial class ARPaint_status : MonoBehaviour {
         {
             return;
         }
-        if (act_obj_cur == ActObj.A_CAI || act_obj_cur == ActObj.A_MAX)//pauing but no tracking obj;act_obj
+        if (act_obj_cur == ActObj.NONE || act_obj_cur == ActObj.A_MAX)//pauing but no tracking obj;act_obj
         {
             game_init();
             return;
@@ -182,7 +182,7 @@ public partial class ARPaint_status : MonoBehaviour {
                 yield return new WaitForEndOfFrame();
                 if (_is_scan_in_area())
                 {
-                    if (act_obj_cur == ActObj.A_CAI)
+                    if (act_obj_cur == ActObj.NONE)
                     {
                         game_init();
                     }
@@ -228,7 +228,7 @@ public partial class ARPaint_status : MonoBehaviour {
     }
     void _mesh_obj()
     {
-        if (act_obj_cur != ActObj.A_CAI && act_obj_cur != ActObj.A_MAX)
+        if (act_obj_cur != ActObj.NONE && act_obj_cur != ActObj.A_MAX)
         {
             if (ar_objs[(int)act_obj_cur].s_fix_parts.Count > 0)
             {
@@ -301,7 +301,7 @@ public partial class ARPaint_status : MonoBehaviour {
     void _active_obj()
     {
 
-        if (act_obj_cur != ActObj.A_CAI && act_obj_cur != ActObj.A_MAX)
+        if (act_obj_cur != ActObj.NONE && act_obj_cur != ActObj.A_MAX)
         {
             tmp_ar_obj = ar_objs[(int)act_obj_cur];
             tmp_ar_obj.scan_obj.SetActive(true);
@@ -411,16 +411,16 @@ tmp_ar_obj.obj_anch.position = new Vector3(0, 0, 0);
             case ActObj.A_SOLDIER:
             case ActObj.A_CHUSHI:
                 ar_objs[(int)act_obj_cur].scan_try_play_start(0);
-                ani_in_place.set_play(0);
-                ani_out_place.set_play(0);
+                ani_in_place.set_play(0, false);
+                ani_out_place.set_play(0, false);
                 IsShowing = true;
                 playing_time = 2f;
                 ScanUI.bu_play.GetComponent<CanvasRenderer>().GetComponent<Image>().material = UIMaterial.mat_ani_running;
                 break;
             case ActObj.A_LION://anim clip
                 ar_objs[(int)act_obj_cur].scan_try_play_start(0);
-                ani_in_place.set_play(0);
-                ani_out_place.set_play(0);
+                ani_in_place.set_play(0, false);
+                ani_out_place.set_play(0, false);
                 IsShowing = true;
                 lion_eated = false;
                 playing_time = 2f;
@@ -428,18 +428,18 @@ tmp_ar_obj.obj_anch.position = new Vector3(0, 0, 0);
                 break;
             case ActObj.A_WUDJ://use external shader, use rotate to show anim
                 ar_objs[(int)act_obj_cur].scan_try_play_start(3);
-                ani_in_place.set_play(3);
-                ani_out_place.set_play(3);
+                ani_in_place.set_play(3, false);
+                ani_out_place.set_play(3, false);
                 IsShowing = true;
                 playing_time = 2f;
                 obj_rotate = Quaternion.Euler(0, 90, 0);
-                ani_in_place.set_play(3);
+                ani_in_place.set_play(3, false);
                 ScanUI.bu_play.GetComponent<CanvasRenderer>().GetComponent<Image>().material = UIMaterial.mat_ani_running;
                 break;
             case ActObj.A_JINGCH://anims switch
                 ar_objs[(int)act_obj_cur].scan_try_play_start(2);
-                ani_in_place.set_play(2);
-                ani_out_place.set_play(2);
+                ani_in_place.set_play(2, false);
+                ani_out_place.set_play(2, false);
                 IsShowing = true;
                 playing_time = 2f;
                 obj_rotate = Quaternion.Euler(0, 0, 0);
@@ -453,8 +453,8 @@ tmp_ar_obj.obj_anch.position = new Vector3(0, 0, 0);
                     _piano_load();
                     tmp_ar_obj.play_audios[random].clip = piano_clip_list[random % (piano_clip_list.Count)];
                     ar_objs[(int)act_obj_cur].scan_try_play_start(random);
-                    ani_in_place.set_play(random);
-                    ani_out_place.set_play(random);
+                    ani_in_place.set_play(random, false);
+                    ani_out_place.set_play(random, false);
                     ani_random = random;
                     IsShowing = true;
                     playing_time = 2f;
@@ -465,8 +465,8 @@ tmp_ar_obj.obj_anch.position = new Vector3(0, 0, 0);
             case ActObj.A_HOUZI://eat anim group
             case ActObj.A_TUONIAO:
                 ar_objs[(int)act_obj_cur].scan_eat_food_start(1);
-                ani_in_place.set_eat(0);
-                ani_out_place.set_eat(0);
+                ani_in_place.set_eat(0, false);
+                ani_out_place.set_eat(0, false);
                 is_eating = true;
                 IsShowing = true;
                 playing_time = 2f;

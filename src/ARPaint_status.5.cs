@@ -37,7 +37,7 @@ public partial class ARPaint_status : MonoBehaviour
 						game_init ();
 					}
 				} else {
-					if(act_obj_cur == ActObj.A_MAX || act_obj_cur == ActObj.A_NON) {
+					if(act_obj_cur == ActObj.A_MAX || act_obj_cur == ActObj.NONE) {
 						if (tmp_ar_obj != null) {
 							game_init ();
 						}
@@ -98,7 +98,7 @@ public partial class ARPaint_status : MonoBehaviour
 						}
 					}
 				} else {
-					if(act_obj_cur == ActObj.A_MAX || act_obj_cur == ActObj.A_NON) {
+					if(act_obj_cur == ActObj.A_MAX || act_obj_cur == ActObj.NONE) {
 						if (tmp_ar_obj != null) {
 							game_init ();
 						}
@@ -399,7 +399,7 @@ public partial class ARPaint_status : MonoBehaviour
 		if (cur_scan_plane_frame != null && UVMaterials.red_frames.Count > 2) {
 			cur_scan_plane_frame.SetActive (true);
 			cur_scan_plane_frame.GetComponent<Renderer> ().enabled = true;
-			while (is_scaning > 0 && cur_game_stat == GameState.IN_SCAN && act_obj_cur != ActObj.A_NON && !_is_scan_in_area ()) {
+			while (is_scaning > 0 && cur_game_stat == GameState.IN_SCAN && act_obj_cur != ActObj.NONE && !_is_scan_in_area ()) {
 				if (frame_num++ > 100)
 					frame_num = 0;
 				cur_scan_plane_frame.GetComponent<Renderer> ().material = UVMaterials.red_frames [frame_num % 3];

@@ -401,7 +401,7 @@ public partial class ARPaint_status : MonoBehaviour {
     
     IEnumerator _handle_speaking() {
     	while(is_speaking) {
-    		if(act_obj_cur == ActObj.HIDED || !speak_audio.isPlaying) {
+    		if(act_obj_cur == ActObj.NONE || !speak_audio.isPlaying) {
     			ScanUI.bu_scan_speak.GetComponent<Image>().material = UIMaterial.mat_speak_off;
     			is_speaking = false;
     		}

@@ -4,7 +4,6 @@ using UnityEngine.SceneManagement;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Bratevia;
 using Lean;
 
 public partial class ARPaint_status : MonoBehaviour

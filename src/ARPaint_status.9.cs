@@ -14,7 +14,7 @@ public partial class ARPaint_status : MonoBehaviour
 		{
 			return;
 		}
-		if (act_obj_cur != ARPaint_status.ActObj.A_NONE && act_obj_cur != ARPaint_status.ActObj.A_MAX)
+		if (act_obj_cur != ARPaint_status.ActObj.NONE && act_obj_cur != ARPaint_status.ActObj.A_MAX)
 		{
 			ar_objs[(int)act_obj_cur].play_move_sound(true);
 		}
@@ -22,7 +22,7 @@ public partial class ARPaint_status : MonoBehaviour
 
 	private void _stop_obj_sound()
 	{
-		if (act_obj_cur != ARPaint_status.ActObj.A_NONE && act_obj_cur != ARPaint_status.ActObj.A_MAX)
+		if (act_obj_cur != ARPaint_status.ActObj.NONE && act_obj_cur != ARPaint_status.ActObj.A_MAX)
 		{
 			ar_objs[(int)act_obj_cur].play_move_sound(false);
 		}
@@ -96,7 +96,7 @@ public partial class ARPaint_status : MonoBehaviour
 		int tt = 0;
 		bool rotated = false;
 
-		if (scan_obj == null || act_obj_cur == ARPaint_status.ActObj.A_NONE) {
+		if (scan_obj == null || act_obj_cur == ARPaint_status.ActObj.NONE) {
 			is_moving = false;
 		} else {
 			try_play_obj_sound ();
@@ -350,7 +350,7 @@ public partial class ARPaint_status : MonoBehaviour
 
 	private void _stop_all_animator()
 	{
-		if (act_obj_cur == ARPaint_status.ActObj.A_NONE || IsShowing == false) {
+		if (act_obj_cur == ARPaint_status.ActObj.NONE || IsShowing == false) {
 			return;
 		}
 		playing_time += Time.deltaTime;
@@ -462,7 +462,7 @@ public partial class ARPaint_status : MonoBehaviour
 		if (cur_game_stat != ARPaint_status.GameState.IN_SCAN && cur_game_stat != ARPaint_status.GameState.IN_WORKS) {
 			return;
 		}
-		if (scan_obj == null || act_obj_cur == ARPaint_status.ActObj.A_NONE) {
+		if (scan_obj == null || act_obj_cur == ARPaint_status.ActObj.NONE) {
 			return;
 		}
 		_stop_all_animator ();

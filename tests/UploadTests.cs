@@ -1,0 +1,100 @@
+// The video upload (VodCosUpload) through the servers' stand-in: the video service API and cloud
+// storage, simple and sliced uploads, and a refused key.
+using System;
+using System.IO;
+using System.Net.Http;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+
+public class UploadTests : EngineTest
+{
+    public UploadTests()
+    {
+        // The server's key list holds the key pair that the app is built with (VodConfig).
+        Directory.CreateDirectory(ServerState);
+        File.WriteAllText(Path.Combine(ServerState, "keys.json"), "{\"YOUR_SECRET_ID\":\"YOUR_SECRET_KEY\"}");
+        StartServer();
+    }
+
+    static HttpResponseMessage Get(string url) { return WebRoute.Send(new HttpRequestMessage(HttpMethod.Get, url)); }
+
+    string Write(string name, int size)
+    {
+        byte[] b = new byte[size];
+        new System.Random(size).NextBytes(b);
+        Directory.CreateDirectory(Data);
+        string path = Path.Combine(Data, name);
+        File.WriteAllBytes(path, b);
+        return path;
+    }
+
+    VodCosUpload Upload(string video, string cover)
+    {
+        VodCosUpload up = new GameObject("uiman").AddComponent<VodCosUpload>();
+        Engine.Frame();
+        up.UploadVodFile(video, cover, 1, true);
+        Until(() => up.GetUploadingProgress() == 100, "upload ends", 20000);
+        return up;
+    }
+
+    [Fact]
+    public void SmallVideoWithCoverIsUploadedWholeCommittedAndShared()
+    {
+        string video = Write("rec.mp4", 200000), cover = Write("cover.jpg", 30000);
+        VodCosUpload up = Upload(video, cover);
+
+        Assert.Equal(File.ReadAllBytes(video), Get(up.GetVodVideoUrl()).Content.ReadAsByteArrayAsync().Result);
+        Assert.Equal(File.ReadAllBytes(cover), Get(up.GetVodCoverUrl()).Content.ReadAsByteArrayAsync().Result);
+        string share = up.GetVodShareUrl();
+        Assert.StartsWith("http://rd.arshare.example/Ar/Video/index?file_id=", share);
+        Assert.Equal(new Uri(up.GetVodVideoUrl()).PathAndQuery, Get(share).Headers.Location.PathAndQuery);
+        string posts = Path.Combine(ServerState, "posts.jsonl"), id = share.Substring(share.IndexOf('=') + 1);
+        Until(() => File.Exists(posts) && File.ReadAllText(posts).Contains("\"file_id\":\"" + id + "\""), "video info posted");
+    }
+
+    [Fact]
+    public void VideoOverThreeMegabytesIsUploadedInSlices()
+    {
+        string video = Write("long.mp4", 3600000);
+        VodCosUpload up = Upload(video, null);
+
+        Assert.NotNull(up.GetVodShareUrl());
+        Assert.Null(up.GetVodCoverUrl());
+        Assert.Equal(File.ReadAllBytes(video), Get(up.GetVodVideoUrl()).Content.ReadAsByteArrayAsync().Result);
+        Assert.Contains("CosSliceFinishUpload: {\"code\":0", Log.ToString());
+    }
+
+    [Fact]
+    public void RegisteredAppsGalleryGetsThePlayAddressOfEachVideoOfItsClass()
+    {
+        PlayerPrefs.SetString("REG_ID_SAVE", "20180101");
+        MainScene.Build();
+        ARPaint_status st = GameObject.FindWithTag("uiman").GetComponent<ARPaint_status>();
+        VodGalleryController gallery = st.vod_get.GetComponent<VodGalleryController>();
+        Engine.Frame();
+        Assert.True(st.vod_get.activeSelf, Log.ToString());
+
+        // uploaded as public: into the class that the gallery lists
+        string video = Write("rec.mp4", 5000);
+        VodCosUpload up = st.GetComponent<VodCosUpload>();
+        up.UploadVodFile(video, null, 1, true);
+        Until(() => gallery.GetVodUrlByName(up.GetUpladFileName() ?? "") != null, "the gallery lists the upload", 20000);
+        Assert.Equal(File.ReadAllBytes(video), Get(gallery.GetVodUrlByName(up.GetUpladFileName())).Content.ReadAsByteArrayAsync().Result);
+    }
+
+    [Fact]
+    public void WrongKeyIsRefusedAndNothingIsShared()
+    {
+        string key = VodConfig.SecretKey;
+        VodConfig.SecretKey = "not-the-key";
+        try
+        {
+            VodCosUpload up = Upload(Write("rec.mp4", 1000), null);
+            Assert.Null(up.GetVodShareUrl());
+            Assert.Contains("signature mismatch", Log.ToString());
+            Assert.Empty(Directory.GetFiles(Path.Combine(ServerState, "cos"), "*", SearchOption.AllDirectories));
+        }
+        finally { VodConfig.SecretKey = key; }
+    }
+}
