@@ -2,6 +2,7 @@
 // must be the same object, and the few values the code reads from the scene. Everything else the scene would set
 // comes from the placeholder rule. The pages lie on the table at the origin; the AR camera looks down on them
 // from the height at which a page held to the camera fills it (square pages, 10 units wide).
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -16,7 +17,7 @@ public static class MainScene
         GameObject uiman = new GameObject("uiman") { tag = "uiman" };
         ARPaint_status st = uiman.AddComponent<ARPaint_status>();
         uiman.AddComponent<VodCosUpload>();
-        uiman.AddComponent<ARPaint_tomcat>();
+        uiman.AddComponent<ARPaint_tomcat>();   // SoundEffect is the same talk-back with public settings: one of the two
         GameObject common = new GameObject("common_audio");
         common.transform.SetParent(uiman.transform, false);
         common.AddComponent<CommonAudio>();
@@ -33,6 +34,13 @@ public static class MainScene
         cam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
         cam.gameObject.AddComponent<FrameRateSettings>();
         cam.gameObject.AddComponent<Duijiao>();
+
+        // hidden until the code shows them (the flag object stays off: the release servers)
+        foreach (GameObject g in new[] { st.test_server_flag, st.ui_ending, st.helps_plane, st.SuccessPlane_Image,
+                 st.WrongPlane_Image, st.for_parents.home_panel, st.for_parents_eye.home_panel, st.for_parents_reg.home_panel,
+                 st.menu_bu.hand_ico, st.ScanUI.bu_rec_deny, st.monkey_tree, st.monkey2 })
+            g.SetActive(false);
+        foreach (GameObject g in st.light_ani.Concat(st.place_ani).Concat(st.prey_ani).Concat(st.ani_fx)) g.SetActive(false);
 
         Plane(st.uv_plane, null, 1f);
         // the model walks where the screen is touched while no ground shows
@@ -56,7 +64,7 @@ public static class MainScene
             Scene(a.scan_obj, names[i], false).transform.SetParent(st.objs_home.transform, false);
             // the ground and the model's body answer a touch by name
             Box(a.obj_groud, "Land", new Vector3(1f, 0.01f, 1f), Vector3.zero);
-            Box(a.scan_obj, i <= 10 ? "DongWu" : i <= 20 ? "ZhiYe" : "vehicle", Vector3.one * 0.2f, new Vector3(0f, 0.1f, 0f));
+            Box(a.scan_obj, i <= 10 ? "DongWu" : i <= 20 ? "ZhiYe" : "vehicle", Vector3.one * 0.15f, new Vector3(0f, 0.075f, 0f));
         }
     }
 

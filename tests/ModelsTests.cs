@@ -194,4 +194,70 @@ public class ModelsTests : EngineTest
         Assert.Equal(0.01f, source.volume);
         Assert.Empty(Engine.Errors);
     }
+
+    // The object tagged "uiman" carries ARPaint_status; its Start (the whole menu) is not needed here.
+    static ARPaint_status Status()
+    {
+        var status = new GameObject("uiman") { tag = "uiman" }.AddComponent<ARPaint_status>();
+        status.enabled = false;
+        return status;
+    }
+
+    [Fact]
+    public void ShowYinfuSpawnsNotesAtThePianoTempoAndClearsThem()
+    {
+        var status = Status();
+        status.piano_tempo = 0.6f;
+        var player = new GameObject("piano_player");
+        var notes = player.AddComponent<show_yinfu>();
+        var parent = new GameObject("notes");
+        parent.SetActive(false);
+        var prefabs = new List<GameObject> { new GameObject("n1", typeof(random_move)), new GameObject("n2", typeof(random_move)) };
+        prefabs.ForEach(p => p.SetActive(false));
+        Set(notes, "uiMan", status.gameObject);
+        Set(notes, "t_parent", parent);
+        Set(notes, "yf_array", prefabs);
+
+        player.SendMessage("y1");
+        Engine.Frames(87);                                   // 2.9 s: notes at 0, 0.6, ... 2.4
+        Assert.Equal(5, parent.transform.childCount);
+        Transform first = parent.transform.GetChild(0);
+        Assert.True(first.gameObject.activeSelf);
+        Assert.InRange(first.localPosition.y, 0.09f * 2.8f, 0.09f * 2.95f);   // (1.5 - 0.6) * 0.1 a second
+
+        player.SendMessage("y0");
+        Engine.Frames(30);
+        Assert.Equal(0, parent.transform.childCount);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void StepCtlPlacesFootstepsThatFade()
+    {
+        var status = Status();
+        var ground = new GameObject("ground");
+        var model = new GameObject("banma");
+        model.transform.SetParent(ground.transform, false);
+        model.transform.localScale = Vector3.one * 88;       // twice its base size (2.2 * 20)
+        Set(status, "scan_obj", model);
+        Set(status, "tmp_ar_obj", status.banma);
+        var foot = new GameObject("foot", typeof(MeshRenderer), typeof(step_show));
+        foot.SetActive(false);
+        status.step_obj = foot;
+        var steps = model.AddComponent<step_ctl>();
+        Set(steps, "uiMan", status.gameObject);
+        var left = (Transform)typeof(step_ctl).GetField("t_l", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(steps);
+        left.position = new Vector3(1, 5, 2);
+
+        model.SendMessage("sl");
+        var placed = ground.transform.GetChild(1).gameObject;
+        Assert.True(placed.activeSelf);
+        Assert.Equal(new Vector3(1, 0.02f, 2), placed.transform.position);   // on the land, raised by size
+        Assert.Equal(Vector3.one * 2.4f, placed.transform.localScale);
+        Assert.Same(typeof(step_ctl).GetField("mat_l", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(steps),
+            placed.GetComponent<Renderer>().material);
+        Engine.Frames(80);
+        Assert.False(placed.activeSelf);
+        Assert.Empty(Engine.Errors);
+    }
 }

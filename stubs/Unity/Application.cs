@@ -8,8 +8,8 @@ namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, Unknown = 42 }
+
+
 
     public static class Application
     {
@@ -25,17 +25,10 @@ namespace UnityEngine
                 return dir;
             }
         }
-        public static string temporaryCachePath { get { string d = Path.Combine(persistentDataPath, "cache"); Directory.CreateDirectory(d); return d; } }
         public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Environment.GetEnvironmentVariable("UNITY_RESOURCES") ?? dataPath; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.ChineseSimplified; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
         public static string version { get { return "1.0"; } }
 
@@ -54,10 +47,6 @@ namespace UnityEngine
 
         public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
         public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
-        public static AsyncOperation LoadLevelAsync(int index) { return SceneManagement.SceneManager.LoadSceneAsync(index); }
-        public static AsyncOperation LoadLevelAsync(string name) { return SceneManagement.SceneManager.LoadSceneAsync(name); }
-        public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
-        public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
 
         internal static void Reset() { OpenedUrls.Clear(); targetFrameRate = -1; backgroundLoadingPriority = ThreadPriority.BelowNormal; }
     }

@@ -16,7 +16,6 @@ namespace UnityEngine
         public const float FrameTime = 1f / 30f;
         internal enum Phase { None, Start, FixedUpdate, Update, LateUpdate, OnGUI, EndOfFrame }
         internal static Phase phase;
-        internal static float levelLoadTime;
 
         static List<GameObject> objects = new List<GameObject>();
         static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -51,7 +50,6 @@ namespace UnityEngine
             BeforeFrame = null;
             Errors.Clear();
             phase = Phase.None;
-            levelLoadTime = 0;
             Resetting?.Invoke();
         }
 
@@ -350,6 +348,7 @@ namespace UnityEngine
                         Type et = ft.GetGenericArguments()[0];
                         for (int i = 0; i < l.Count; i++)
                             if (l[i] == null) l[i] = CreatePlaceholder(et, f.Name);
+                            else if (IsSerializableClass(et) && !filling.Contains(l[i].GetType())) Fill(l[i]);
                     }
                     else if (IsSerializableClass(ft) && !(v is Object) && !filling.Contains(v.GetType())) Fill(v);
                 }
@@ -362,7 +361,6 @@ namespace UnityEngine
         {
             foreach (GameObject g in LiveObjects())
                 if (!g.destroyed && g.transform.parent == null && !Kept(g, 0)) DestroyGameObject(g);
-            levelLoadTime = Time.time;
         }
 
         static bool Kept(GameObject g, int depth)

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get { return position; } }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
         public int tapCount { get; set; }
@@ -75,19 +74,12 @@ namespace UnityEngine
         }
 
         // ---- what the code reads ----
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool touchSupported { get { return true; } }
         public static int touchCount { get { return frameTouches.Length; } }
         public static Touch[] touches { get { return frameTouches.ToArray(); } }
         public static Touch GetTouch(int index) { return frameTouches[index]; }
         public static Vector3 mousePosition { get { return mouse; } }
-        public static bool GetMouseButton(int button) { return button == 0 && down; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && down && !wasDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && !down && wasDown; }
-        public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-        public static bool anyKey { get { return keysDown.Count > 0 || down; } }
-        public static bool anyKeyDown { get { return keysDown.Count > 0 || (down && !wasDown); } }
     }
 }

@@ -19,13 +19,6 @@ namespace UnityEngine.SceneManagement
         internal bool loaded;
         public string name { get { return sceneName; } }
         public int buildIndex { get { return index; } }
-        public string path { get { return "Assets/" + sceneName + ".unity"; } }
-        public bool isLoaded { get { return loaded; } }
-        public bool IsValid() { return sceneName != null; }
-        public GameObject[] GetRootGameObjects()
-        {
-            return Engine.LiveObjects().Where(g => g.transform.parent == null && !g.IsPlaceholder).ToArray();
-        }
         public static bool operator ==(Scene a, Scene b) { return a.index == b.index && a.sceneName == b.sceneName; }
         public static bool operator !=(Scene a, Scene b) { return !(a == b); }
         public override bool Equals(object o) { return o is Scene && this == (Scene)o; }
@@ -42,8 +35,6 @@ namespace UnityEngine.SceneManagement
         static Scene active = new Scene { index = -1 };
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCountInBuildSettings { get { return scenes.Count; } }
-        public static int sceneCount { get { return active.loaded ? 1 : 0; } }
 
         internal static void Register(int index, string name, Action build)
         {

@@ -6,14 +6,9 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
         public static float fixedDeltaTime { get; set; } = Engine.FrameTime;
-        public static float fixedTime { get { return time; } }
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time - Engine.levelLoadTime; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
 
         internal static void Reset() { time = 0; deltaTime = 0; unscaledTime = 0; frameCount = 0; timeScale = 1; fixedDeltaTime = Engine.FrameTime; }
         internal static void Advance()

@@ -20,7 +20,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return lpos; } set { lpos = value; hasChanged = true; } }
         public Quaternion localRotation { get { return lrot; } set { lrot = Quaternion.Normalize(value); hasChanged = true; } }
         public Vector3 localScale { get { return lscale; } set { lscale = value; hasChanged = true; } }
-        public Vector3 localEulerAngles { get { return lrot.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public Vector3 position
         {
@@ -37,7 +36,6 @@ namespace UnityEngine
         public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
         public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
 
         public Matrix4x4 localToWorldMatrix
         {
@@ -48,9 +46,6 @@ namespace UnityEngine
         public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
         public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-        public Vector3 TransformVector(Vector3 v) { return localToWorldMatrix.MultiplyVector(v); }
-        public Vector3 InverseTransformVector(Vector3 v) { return worldToLocalMatrix.MultiplyVector(v); }
 
         public void Translate(Vector3 t) { Translate(t, Space.Self); }
         public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }
@@ -66,12 +61,6 @@ namespace UnityEngine
         {
             if (relativeTo == Space.Self) localRotation = lrot * Quaternion.AngleAxis(angle, axis);
             else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
         }
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
         public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
@@ -109,16 +98,12 @@ namespace UnityEngine
             if (was != gameObject.activeInHierarchy) Engine.ActivationChanged(gameObject, !was);
         }
         static float Div(float a, float b) { return b == 0 ? a : a / b; }
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null, true); }
-        public int GetSiblingIndex() { return par != null ? par.children.IndexOf(this) : 0; }
         public void SetSiblingIndex(int i)
         {
             if (par == null) return;
             par.children.Remove(this);
             par.children.Insert(Mathf.Clamp(i, 0, par.children.Count), this);
         }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         // child by name or path "a/b" (inactive ones too)
         public Transform Find(string path)
@@ -133,7 +118,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) { return Find(path); }
 
         // a RectTransform (or other Transform kind) taking this one's place on its object
         internal void TakeOver(Transform old)
