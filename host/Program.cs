@@ -4,6 +4,10 @@
 //   key <KeyCode>                   a key (Escape is Android's back button)
 //   touch <x> <y>                   a tap at screen point x, y
 //   drag <x1> <y1> <x2> <y2>        a drag over 10 frames
+//   show <page> / hide <page>       show a printed page to the camera, or take it away (by target name)
+//   frame <image file>              a new camera frame
+//   close-browser                   the user closes the in-app browser
+//   close-video-center              the user leaves the recorder's video centre
 //   wait <N>                        N frames
 //   quit                            stop
 // Every line also runs one frame; an empty line only does that. Application.Quit ends the program too.
@@ -68,6 +72,11 @@ public static class Program
                     touches.Enqueue(new[] { new Touch(0, Vector2.Lerp(a, b, i / 10f), TouchPhase.Moved, (b - a) / 10) });
                 touches.Enqueue(new[] { new Touch(0, b, TouchPhase.Ended) });
                 break;
+            case "show": Vuforia.TrackerStandIn.Show(w[1]); break;
+            case "hide": Vuforia.TrackerStandIn.Hide(w[1]); break;
+            case "frame": DeviceCamera.SetFrame(w[1]); break;
+            case "close-browser": InAppBrowser.UserClosed(); break;
+            case "close-video-center": cn.sharerec.ShareREC.CloseVideoCenter(); break;
             case "wait": Engine.Frames(int.Parse(w[1])); break;
             case "quit": Engine.QuitRequested = true; return;
             case "": break;

@@ -42,6 +42,15 @@ public abstract class EngineTest : IDisposable
         server = null;
     }
 
+    // The main scene as the host builds it, after its first frames (ARPaint_status.Start has run).
+    protected ARPaint_status StartMainScene()
+    {
+        Scenes.Register();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(2);
+        Engine.Frames(2);
+        return GameObject.FindWithTag("uiman").GetComponent<ARPaint_status>();
+    }
+
     // Frames until cond holds, for up to maxFrames and 15 s of real time (web requests and scene loads take real time).
     protected void Until(Func<bool> cond, string what, int maxFrames = 100000)
     {
