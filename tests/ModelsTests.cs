@@ -241,9 +241,7 @@ public class ModelsTests : EngineTest
         model.transform.localScale = Vector3.one * 88;       // twice its base size (2.2 * 20)
         Set(status, "scan_obj", model);
         Set(status, "tmp_ar_obj", status.banma);
-        var foot = new GameObject("foot", typeof(MeshRenderer), typeof(step_show));
-        foot.SetActive(false);
-        status.step_obj = foot;
+        status.step_obj = new GameObject("foot", typeof(MeshRenderer), typeof(step_show));
         var steps = model.AddComponent<step_ctl>();
         Set(steps, "uiMan", status.gameObject);
         var left = (Transform)typeof(step_ctl).GetField("t_l", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(steps);
@@ -255,9 +253,45 @@ public class ModelsTests : EngineTest
         Assert.Equal(new Vector3(1, 0.02f, 2), placed.transform.position);   // on the land, raised by size
         Assert.Equal(Vector3.one * 2.4f, placed.transform.localScale);
         Assert.Same(typeof(step_ctl).GetField("mat_l", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(steps),
-            placed.GetComponent<Renderer>().material);
+            placed.GetComponent<Renderer>().sharedMaterial);
         Engine.Frames(80);
         Assert.False(placed.activeSelf);
         Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void AnimationSoundsRestartFromTheBeginningAndStopTogether()
+    {
+        var model = new GameObject("model");
+        var sounds = model.AddComponent<play_anis_sound>();   // the scene's sources carry one-second clips
+        Engine.Frame();
+        sounds.aup1(0);
+        Engine.Frames(15);
+        sounds.aup1(0);                                      // half way: starts again
+        sounds.aup1(7);                                      // any index but 0 is the second sound
+        Engine.Frames(21);
+        Assert.True(sounds.the_sound.isPlaying && sounds.the_sound2.isPlaying);
+        Engine.Frames(12);
+        Assert.False(sounds.the_sound.isPlaying);
+        sounds.aup1(0);
+        model.SendMessage("aup0");
+        Assert.False(sounds.the_sound.isPlaying || sounds.the_sound2.isPlaying);
+    }
+
+    [Fact]
+    public void GuiAnimationFlipsItsFramesAtMostTenTimesASecondAndWraps()
+    {
+        var gui = new GameObject("loading").AddComponent<gui_animation>();
+        gui.ani = new[] { new Texture2D(2, 2), new Texture2D(2, 2), new Texture2D(2, 2) };
+        var shown = new List<int>();
+        for (int f = 0; f < 30; f++)
+        {
+            Engine.Frame();
+            int i = Array.IndexOf(gui.ani, GUI.LastTexture);
+            if (shown.Count == 0 || shown.Last() != i) shown.Add(i);
+        }
+        Assert.InRange(shown.Count, 8, 11);
+        Assert.Equal(Enumerable.Range(0, shown.Count).Select(i => i % 3), shown);
+        Assert.Equal(new Rect(100, 100, 40, 60), GUI.LastRect);
     }
 }

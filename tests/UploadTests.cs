@@ -1,5 +1,5 @@
-// The video upload (VodCosUpload) through the servers' stand-in: the video service API and cloud
-// storage, simple and sliced uploads, and a refused key.
+// The video upload (VodCosUpload) and the video gallery (VodGalleryController) through the servers'
+// stand-in: the video service API and cloud storage, simple and sliced uploads, a refused key.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -18,6 +18,7 @@ public class UploadTests : EngineTest
     }
 
     static HttpResponseMessage Get(string url) { return WebRoute.Send(new HttpRequestMessage(HttpMethod.Get, url)); }
+    static byte[] Fetch(string url) { return Get(url).Content.ReadAsByteArrayAsync().Result; }
 
     string Write(string name, int size)
     {
@@ -44,8 +45,8 @@ public class UploadTests : EngineTest
         string video = Write("rec.mp4", 200000), cover = Write("cover.jpg", 30000);
         VodCosUpload up = Upload(video, cover);
 
-        Assert.Equal(File.ReadAllBytes(video), Get(up.GetVodVideoUrl()).Content.ReadAsByteArrayAsync().Result);
-        Assert.Equal(File.ReadAllBytes(cover), Get(up.GetVodCoverUrl()).Content.ReadAsByteArrayAsync().Result);
+        Assert.Equal(File.ReadAllBytes(video), Fetch(up.GetVodVideoUrl()));
+        Assert.Equal(File.ReadAllBytes(cover), Fetch(up.GetVodCoverUrl()));
         string share = up.GetVodShareUrl();
         Assert.StartsWith("http://rd.arshare.example/Ar/Video/index?file_id=", share);
         Assert.Equal(new Uri(up.GetVodVideoUrl()).PathAndQuery, Get(share).Headers.Location.PathAndQuery);
@@ -61,7 +62,7 @@ public class UploadTests : EngineTest
 
         Assert.NotNull(up.GetVodShareUrl());
         Assert.Null(up.GetVodCoverUrl());
-        Assert.Equal(File.ReadAllBytes(video), Get(up.GetVodVideoUrl()).Content.ReadAsByteArrayAsync().Result);
+        Assert.Equal(File.ReadAllBytes(video), Fetch(up.GetVodVideoUrl()));
         Assert.Contains("CosSliceFinishUpload: {\"code\":0", Log.ToString());
     }
 
@@ -73,14 +74,14 @@ public class UploadTests : EngineTest
         ARPaint_status st = GameObject.FindWithTag("uiman").GetComponent<ARPaint_status>();
         VodGalleryController gallery = st.vod_get.GetComponent<VodGalleryController>();
         Engine.Frame();
-        Assert.True(st.vod_get.activeSelf, Log.ToString());
+        Assert.True(st.vod_get.activeSelf);
 
         // uploaded as public: into the class that the gallery lists
         string video = Write("rec.mp4", 5000);
         VodCosUpload up = st.GetComponent<VodCosUpload>();
         up.UploadVodFile(video, null, 1, true);
         Until(() => gallery.GetVodUrlByName(up.GetUpladFileName() ?? "") != null, "the gallery lists the upload", 20000);
-        Assert.Equal(File.ReadAllBytes(video), Get(gallery.GetVodUrlByName(up.GetUpladFileName())).Content.ReadAsByteArrayAsync().Result);
+        Assert.Equal(File.ReadAllBytes(video), Fetch(gallery.GetVodUrlByName(up.GetUpladFileName())));
     }
 
     [Fact]

@@ -20,8 +20,6 @@ namespace UnityEngine
 
         public AnimationState this[string name] => states.TryGetValue(name, out var s) ? s : states[name] = new AnimationState(name);
 
-        public bool isPlaying => states.Values.Any(s => s.playing);
-
         public bool IsPlaying(string name) => states.TryGetValue(name, out var s) && s.playing;
 
         // The default clip: the first one named, as the scene's would be.

@@ -1,6 +1,6 @@
 // Stands in for UnityEngine's Animator, AnimatorStateInfo, RuntimeAnimatorController and
-// StateMachineBehaviour. The controllers (data) are absent: every state lasts one second (its
-// normalizedTime grows one per second of game time), an Animator starts in "idle", Play enters a
+// StateMachineBehaviour. The controllers (data) are absent: a state's normalizedTime grows one per
+// second of game time (no state ends by itself), an Animator starts in "idle", Play enters a
 // state at the Animator's next update as Unity does, and setting "idle_stat" to 0 enters "idle".
 // A scene's controller carries the state machine behaviours on its states; here the host or a test
 // hands them over with AddBehaviour(behaviour, states...), and they get OnStateEnter /
@@ -20,7 +20,6 @@ namespace UnityEngine
         readonly string state;
         internal AnimatorStateInfo(string state, float normalizedTime) { this.state = state; this.normalizedTime = normalizedTime; }
         public float normalizedTime { get; }
-        public float length => 1f;
         public bool IsName(string name) => state != null && (name == state || name == "Base Layer." + state);
     }
 

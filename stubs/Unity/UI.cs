@@ -7,7 +7,9 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform), typeof(CanvasRenderer))]
     public class Graphic : MonoBehaviour
     {
-        public Material material { get; set; }
+        // As in Unity, a Graphic without its own material still has one (here a blank one of its own).
+        Material mat;
+        public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
