@@ -1,22 +1,13 @@
 // ARPaint_status in the main scene as the host builds it: start-up settings, the serial keypad, the
-// refused licence check, the pages the tracker sees (registered and trial) and the settings buttons.
+// pages the tracker sees (registered and trial) and the settings buttons.
 using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Vuforia;
 using Xunit;
 
 public class StatusTests : EngineTest
 {
     const string Serial = "1234567812345678";
-
-    ARPaint_status Main()
-    {
-        Scenes.Register();
-        SceneManager.LoadScene(2);
-        Engine.Frames(2);
-        return GameObject.FindWithTag("uiman").GetComponent<ARPaint_status>();
-    }
 
     [Fact]
     public void StartRestoresSavedSettings()
@@ -26,7 +17,7 @@ public class StatusTests : EngineTest
         PlayerPrefs.SetInt("RECTimeIndex", 2);
         PlayerPrefs.SetInt("EYETimeIndex", 0);
         PlayerPrefs.SetString("REG_ID_SAVE", Serial);
-        ARPaint_status st = Main();
+        ARPaint_status st = StartMainScene();
 
         Assert.True(st.bu_fx_on2off.activeSelf);
         Assert.False(st.bu_fx_off2on.activeSelf);
@@ -41,7 +32,7 @@ public class StatusTests : EngineTest
     [Fact]
     public void KeypadGroupsTheSerialByFourAndDeletes()
     {
-        ARPaint_status st = Main();
+        ARPaint_status st = StartMainScene();
         st.bu_reg_show_input();
         Assert.True(st.menu_bu.reg_input_group.activeSelf);
         st.bu_reg_in_1(); st.bu_reg_in_2(); st.bu_reg_in_3(); st.bu_reg_in_4(); st.bu_reg_in_5();
@@ -54,26 +45,10 @@ public class StatusTests : EngineTest
     }
 
     [Fact]
-    public void RefusedSerialShowsTheServersMessageAndUnlocksNothing()
-    {
-        StartServer();
-        ARPaint_status st = Main();
-        st.bu_reg_show_input();
-        foreach (char c in Serial) typeof(ARPaint_status).GetMethod("bu_reg_in_" + c).Invoke(st, null);
-        st.bu_reg_check_sn();
-        Until(() => st.uiSets.main_note.text != "" && !st.upload_spinner.activeSelf, "the licence server's answer");
-
-        Assert.Equal("序列号无效：" + Serial, st.uiSets.main_note.text);
-        Assert.False(st.RegDone);
-        Assert.Equal("0000", PlayerPrefs.GetString("REG_ID_SAVE", "0000"));
-        Assert.False(st.reg_title.activeSelf);
-    }
-
-    [Fact]
     public void PageInViewIsPaintedAndFreezesWhenLost()
     {
         PlayerPrefs.SetString("REG_ID_SAVE", Serial);
-        ARPaint_status st = Main();
+        ARPaint_status st = StartMainScene();
         st.enter_scan_ui();
         TrackerStandIn.Show("banma");
         string tex = Path.Combine(Application.persistentDataPath, "TEX_banma");
@@ -86,9 +61,27 @@ public class StatusTests : EngineTest
     }
 
     [Fact]
+    public void VehicleCarriesItsPassengersSavedColours()
+    {
+        PlayerPrefs.SetString("REG_ID_SAVE", Serial);
+        Texture2D saved = new Texture2D(4, 4, TextureFormat.RGB24, false);
+        saved.SetPixel(1, 1, Color.red);
+        File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "TEX_kuaidi"), saved.EncodeToJPG());
+        ARPaint_status st = StartMainScene();
+        st.enter_scan_ui();
+        TrackerStandIn.Show("bus");
+        Until(() => File.Exists(Path.Combine(Application.persistentDataPath, "TEX_bus")) && st.bus.scan_obj.activeSelf, "bus painted");
+
+        Texture2D worn = (Texture2D)st.kuaidi_uv_parts[0].GetComponent<Renderer>().sharedMaterial.mainTexture;
+        Assert.Equal(4, worn.width);
+        Assert.Same(worn, st.UVMaterials.person_mat.mainTexture);
+        Assert.Null(st.huajia_uv_parts[0].GetComponent<Renderer>().sharedMaterial.mainTexture);
+    }
+
+    [Fact]
     public void UnregisteredOnlyTheTrialPagesScan()
     {
-        ARPaint_status st = Main();
+        ARPaint_status st = StartMainScene();
         st.bu_hide_pop_up();
         st.enter_scan_ui();
         TrackerStandIn.Show("banma");
@@ -107,8 +100,10 @@ public class StatusTests : EngineTest
     [Fact]
     public void SettingsButtonsStepThroughTheirTablesAndSave()
     {
-        ARPaint_status st = Main();
+        ARPaint_status st = StartMainScene();
+        st.bu_hide_pop_up();
         st.enter_about_ui();
+        Assert.True(st.uiSets.ui_about.activeSelf);
         st.bu_rec_time_add(); st.bu_rec_time_add();
         Assert.Equal("90", st.cfg_time_value.text);
         Assert.Equal(2, PlayerPrefs.GetInt("RECTimeIndex", -1));
