@@ -16,6 +16,7 @@ public static class MainScene
     {
         GameObject uiman = new GameObject("uiman") { tag = "uiman" };
         ARPaint_status st = uiman.AddComponent<ARPaint_status>();
+        st.my_version.text = "2.0";   // the settings page's version label, the version LoadingScreen sends
         uiman.AddComponent<VodCosUpload>();
         uiman.AddComponent<ARPaint_tomcat>();   // SoundEffect is the same talk-back with public settings: one of the two
         GameObject common = new GameObject("common_audio");
@@ -64,6 +65,17 @@ public static class MainScene
             Scene(a.scan_obj, names[i], false).transform.SetParent(st.objs_home.transform, false);
             // the ground and the model's body answer a touch by name
             Box(a.obj_groud, "Land", new Vector3(1f, 0.01f, 1f), Vector3.zero);
+            a.obj_groud.SetActive(false);   // the place shows when the env button asks for it
+            if (a.has_prey)                 // the hunt's marks on the ground: centre, edge, the prey's runs left and right
+            {
+                Mark(a.groud_center_anch, a.obj_groud, 0f, 0f);
+                Mark(a.groud_edge_anch, a.obj_groud, 0.5f, 0f);
+                for (int k = 0; k < 3; k++)
+                {
+                    Mark(a.hunt_tmp_p0[k], a.obj_groud, k == 0 ? -0.45f : -0.2f, k == 0 ? 0f : k == 1 ? 0.3f : -0.3f);
+                    Mark(a.hunt_tmp_p1[k], a.obj_groud, k == 0 ? 0.45f : 0.2f, k == 0 ? 0f : k == 1 ? 0.3f : -0.3f);
+                }
+            }
             Box(a.scan_obj, i <= 10 ? "DongWu" : i <= 20 ? "ZhiYe" : "vehicle", Vector3.one * 0.15f, new Vector3(0f, 0.075f, 0f));
         }
     }
@@ -83,6 +95,12 @@ public static class MainScene
         g.AddComponent<MeshFilter>().mesh.bounds = new Bounds(Vector3.zero, new Vector3(10f, 0f, 10f));
         g.AddComponent<MeshRenderer>();
         g.SetActive(false);
+    }
+
+    static void Mark(Transform t, GameObject ground, float x, float z)
+    {
+        t.SetParent(ground.transform, false);
+        t.localPosition = new Vector3(x, 0f, z);
     }
 
     static void Box(GameObject parent, string name, Vector3 size, Vector3 center)

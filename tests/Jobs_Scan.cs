@@ -1,0 +1,175 @@
+// Jobs 4 and 5 from the main scene as the host builds it: a photo of a coloured page as the camera
+// frame, the page shown to the tracker, taps at the model's screen point, the scan screen's buttons.
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Vuforia;
+using Xunit;
+
+public class Jobs_Scan : EngineTest
+{
+    static readonly Color32 Red = new Color32(220, 30, 30, 255), Green = new Color32(30, 200, 40, 255),
+        Blue = new Color32(30, 60, 220, 255), Yellow = new Color32(240, 220, 20, 255);
+
+    // The screen-sized photo: a grey desk, and the page where the tracker sees it (centred, its side
+    // 60% of the view's height), coloured red and green at the top, blue and yellow at the bottom.
+    string PagePhoto()
+    {
+        var t = new Texture2D(1280, 720, TextureFormat.RGB24, false);
+        for (int y = 0; y < 720; y++)
+            for (int x = 0; x < 1280; x++)
+            {
+                bool page = x >= 424 && x < 856 && y >= 144 && y < 576, top = y >= 360, left = x < 640;
+                t.SetPixel(x, y, !page ? new Color32(128, 128, 128, 255) : top ? (left ? Red : Green) : (left ? Blue : Yellow));
+            }
+        string path = Path.Combine(Root, "page.png");
+        Directory.CreateDirectory(Root);
+        File.WriteAllBytes(path, t.EncodeToPNG());
+        return path;
+    }
+
+    static T Field<T>(ARPaint_status st, string name) =>
+        (T)typeof(ARPaint_status).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(st);
+
+    static void Near(Color32 want, Color got)
+    {
+        Color32 g = got;
+        Assert.True(System.Math.Abs(g.r - want.r) < 40 && System.Math.Abs(g.g - want.g) < 40 && System.Math.Abs(g.b - want.b) < 40,
+            $"want {want}, got {g}");
+    }
+
+    // A registered app, in the scan screen, with the page painted onto its model.
+    ARPaint_status Scanned(string page)
+    {
+        PlayerPrefs.SetString("REG_ID_SAVE", "1234567812345678");
+        ARPaint_status st = StartMainScene();
+        DeviceCamera.SetFrame(PagePhoto());
+        st.enter_scan_ui();
+        TrackerStandIn.Show(page);
+        return st;
+    }
+
+    [Fact]
+    public void ScanCapturesThePagesColoursOntoTheModel()
+    {
+        ARPaint_status st = Scanned("banma");
+        Until(() => st.SuccessPlane_Image.activeSelf && st.UIAudio.audio_scan_true.isPlaying, "the in-area frame and sound");
+        string tex = Path.Combine(Data, "TEX_banma");
+        Until(() => File.Exists(tex) && st.banma.scan_obj.activeSelf, "banma painted");
+
+        var saved = new Texture2D(2, 2);
+        saved.LoadImage(File.ReadAllBytes(tex));
+        Near(Red, saved.GetPixelBilinear(0.42f, 0.65f));
+        Near(Green, saved.GetPixelBilinear(0.58f, 0.65f));
+        Near(Blue, saved.GetPixelBilinear(0.42f, 0.35f));
+        Near(Yellow, saved.GetPixelBilinear(0.58f, 0.35f));
+        Assert.Same(Field<Texture2D>(st, "TextureShot"), st.uv_plane.GetComponent<Renderer>().material.mainTexture);
+        Assert.True(Field<bool>(st, "IsShowing"));                          // the first show plays
+        Until(() => st.helps_plane.activeSelf, "the help tips");
+
+        TrackerStandIn.Hide("banma");
+        Until(() => st.freeze_cam.depth == 3f, "frozen");
+        TrackerStandIn.Show("banma");
+        Until(() => st.freeze_cam.depth == -3f, "unfrozen by the page in view");
+
+        File.Delete(tex);
+        st.bu_scan_reset();
+        Until(() => !st.banma.scan_obj.activeSelf, "the model cleared");
+        Until(() => File.Exists(tex) && st.banma.scan_obj.activeSelf, "scanned again");
+
+        st.exit_scan_ui();
+        Until(() => st.uiSets.main_canvas.activeSelf && !st.uiSets.scan_canvas.activeSelf, "back in the main menu");
+        Until(() => st.banma.image_target.GetComponent<ImageTargetBehaviour>().CurrentStatus == TrackableBehaviour.Status.NOT_FOUND,
+            "the camera off: the page no longer seen");
+        Assert.Empty(Engine.Errors);
+    }
+
+    static void Tap(Vector2 at)
+    {
+        Input.SetTouches(new Touch(0, at, TouchPhase.Began)); Engine.Frame();
+        Input.SetTouches(new Touch(0, at, TouchPhase.Ended)); Engine.Frame();
+        Input.SetTouches();
+    }
+
+    // Painted, in the shown place, and idle after its first show (a play holds the model up to 40 s).
+    static ARPaint_status.AR_OBJ Obj(ARPaint_status st, string page) => (ARPaint_status.AR_OBJ)typeof(ARPaint_status).GetField(page).GetValue(st);
+
+    ARPaint_status ReadyInPlace(string page)
+    {
+        ARPaint_status st = Scanned(page);
+        ARPaint_status.AR_OBJ a = Obj(st, page);
+        Until(() => a.scan_obj.activeSelf && File.Exists(Path.Combine(Data, "TEX_" + page)), page + " painted");
+        Until(() => !Field<bool>(st, "IsShowing"), "the first show over");
+        return st;
+    }
+
+    [Fact]
+    public void PlayWalksTurnsHuntsSpeaksAndSwitchesCamera()
+    {
+        ARPaint_status st = ReadyInPlace("lion");
+        ARPaint_status.AR_OBJ lion = st.lion;
+        Vector3 model = st.ARCam.WorldToScreenPoint(lion.scan_obj.transform.position);
+        Assert.True(Vector2.Distance(new Vector2(640, 360), model) < 1f);      // the page's centre, mid-screen
+
+        Tap(new Vector2(model.x + 300, model.y));                              // the land beside it: it walks there
+        Assert.False(Field<bool>(st, "isOver"));
+        Until(() => Field<bool>(st, "isOver"), "the walk over");
+        Assert.True(lion.scan_obj.transform.position.x > 2f);
+        Assert.Equal(1, PlayerPrefs.GetInt("TOUCH", 0));
+
+        float y = lion.scan_obj.transform.eulerAngles.y;                       // a drag turns it
+        Input.SetTouches(new Touch(0, new Vector2(400, 200), TouchPhase.Began)); Engine.Frame();
+        for (int i = 1; i <= 5; i++) { Input.SetTouches(new Touch(0, new Vector2(400 + 60 * i, 200), TouchPhase.Moved, new Vector2(60, 0))); Engine.Frame(); }
+        Input.SetTouches(); Engine.Frame();
+        Assert.NotEqual(y, lion.scan_obj.transform.eulerAngles.y);
+
+        st.bu_scan_show_env();                                                  // the place shows: the lion hunts the zebra
+        Until(() => lion.obj_groud.activeSelf && !Field<bool>(st, "env_changing"), "the place shown");
+        st.bu_play_ani();
+        Until(() => Field<GameObject>(st, "tmp_prey") == st.banma.scan_obj && st.banma.scan_obj.activeSelf, "the prey out");
+        Vector3 from = st.banma.scan_obj.transform.position;
+        Until(() => st.banma.scan_obj.transform.position != from && lion.scan_obj.transform.position != Vector3.zero, "the chase");
+        Until(() => Field<int>(st, "hunting_stat") == 0 && !st.banma.scan_obj.activeSelf, "the hunt over");
+
+        st.bu_scan_change_language_new(1);                                      // English, then its reading
+        Assert.Same(st.UIMaterial.pic_en_p, st.ScanUI.bu_scan_language_en.GetComponent<UnityEngine.UI.Image>().material);
+        st.bu_scan_speak_func();
+        Assert.True(st.speak_audio.isPlaying);
+        st.bu_scan_speak_func();
+        Assert.False(st.speak_audio.isPlaying);
+
+        st.bu_collect_all_buttons();
+        Until(() => st.ScanUI.bu_collect_bg.transform.localPosition.x >= 1200f, "buttons collected");
+        Engine.Frames(2);
+        st.bu_spread_all_buttons();
+        Until(() => st.ScanUI.bu_collect_bg.transform.localPosition.x == 0f, "buttons spread");
+
+        st.bu_scan_switch_camera();
+        Assert.Contains("Vuforia: camera CAMERA_FRONT started", Log.ToString());
+        Assert.Same(st.UIMaterial.mat_cam_front, st.ScanUI.bu_switch.GetComponent<UnityEngine.UI.Image>().material);
+        Assert.Empty(Engine.Errors);
+    }
+
+    // Which hunter chases which prey: the lion the zebra, giraffe and ostrich in turn; wolf, tiger and bear the monkey.
+    [Theory]
+    [InlineData("lion", "banma", "changjinlu")]
+    [InlineData("lang", "houzi", "houzi")]
+    [InlineData("laohu", "houzi", "houzi")]
+    [InlineData("xiong", "houzi", "houzi")]
+    public void HuntersChaseTheirPrey(string hunter, string first, string second)
+    {
+        ARPaint_status st = ReadyInPlace(hunter);
+        ARPaint_status.AR_OBJ a = Obj(st, hunter);
+        st.bu_scan_show_env();
+        Until(() => a.obj_groud.activeSelf, "the place shown");
+        var prey = new System.Collections.Generic.List<string>();
+        for (int i = 0; i < 30 && prey.Count < 2; i++)
+        {
+            Until(() => !Field<bool>(st, "IsShowing") && Field<int>(st, "hunting_stat") == 0 && Field<bool>(st, "isOver")
+                && Field<int>(st, "going_drink") == 0 && !Field<bool>(st, "is_eating"), "idle");
+            st.bu_play_ani();
+            if (Field<int>(st, "hunting_stat") != 0) prey.Add(Field<GameObject>(st, "tmp_prey").name);
+        }
+        Assert.Equal(new[] { first, second }, prey);
+    }
+}
