@@ -25,8 +25,6 @@ public class Jobs_Share : EngineTest
     // Registered, the servers answered, the scan screen with banma painted and its model in view.
     ARPaint_status Scan()
     {
-        Directory.CreateDirectory(ServerState);
-        File.WriteAllText(Path.Combine(ServerState, "keys.json"), "{\"YOUR_SECRET_ID\":\"YOUR_SECRET_KEY\"}");
         StartServer();
         PlayerPrefs.SetString("REG_ID_SAVE", Serial);
         ARPaint_status st = StartMainScene();

@@ -85,8 +85,6 @@ public class Jobs_Works : EngineTest
     [Fact]
     public void VideosScreenOpensWithTheGalleryAndBackLeavesIt()
     {
-        Directory.CreateDirectory(ServerState);
-        File.WriteAllText(Path.Combine(ServerState, "keys.json"), "{\"YOUR_SECRET_ID\":\"YOUR_SECRET_KEY\"}");
         StartServer();
         PlayerPrefs.SetString("REG_ID_SAVE", Serial);
         string video = Path.Combine(Root, "rec.mp4");

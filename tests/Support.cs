@@ -28,11 +28,12 @@ public abstract class EngineTest : IDisposable
         Engine.Reset();
     }
 
-    // Starts the servers' stand-in with its state in ServerState and points UNITY_SERVER at it.
+    // Starts the servers' stand-in with its state in ServerState and points UNITY_SERVER at it; it checks
+    // signatures with the key pair that the app is built with (VodConfig).
     protected string ServerState { get { return Path.Combine(Root, "server"); } }
     protected void StartServer()
     {
-        server = ServerApp.Create(ServerState, "http://127.0.0.1:0");
+        server = ServerApp.Create(ServerState, "http://127.0.0.1:0", VodConfig.SecretId + "=" + VodConfig.SecretKey);
         server.Start();
         Environment.SetEnvironmentVariable("UNITY_SERVER", server.Urls.First());
     }

@@ -11,9 +11,6 @@ public class UploadTests : EngineTest
 {
     public UploadTests()
     {
-        // The server's key list holds the key pair that the app is built with (VodConfig).
-        Directory.CreateDirectory(ServerState);
-        File.WriteAllText(Path.Combine(ServerState, "keys.json"), "{\"YOUR_SECRET_ID\":\"YOUR_SECRET_KEY\"}");
         StartServer();
     }
 
