@@ -17,7 +17,6 @@
  *                          postVideo answers {"url": share address of the posted file_name}
  *   /Ar/App/checkCode      the licence check: always {"return_code":"301","msg":...}
  *   GET /static/<path>     files of static/; GET /Ar/Video/index?file_id=|file_name= the shared video
- *   GET /Ar/Pic/index?file_name= the stored picture of that name
  * The video service API (Vod.cs) and cloud storage (Cos.cs) are in their own files.
  *
  * State folder: service.json (versions, image names, titles, devices, upgrade), static/ (ad.png,
@@ -151,15 +150,6 @@ public static class ServerApp
             var v = Vod.FindFile(st, ctx.Request.Query["file_id"], ctx.Request.Query["file_name"]);
             if (v == null) { ctx.Response.StatusCode = 404; return ctx.Response.WriteAsync("no such video"); }
             ctx.Response.Redirect(Vod.VideoAddress(ctx, v));
-            return Task.CompletedTask;
-        });
-        app.MapGet("/Ar/Pic/index", ctx =>
-        {
-            string name = ctx.Request.Query["file_name"];
-            var hit = string.IsNullOrEmpty(name) || name.Contains('/') || name.Contains('\\') ? null
-                : Directory.EnumerateFiles(Path.Combine(st.Dir, "cos"), name, SearchOption.AllDirectories).FirstOrDefault();
-            if (hit == null) { ctx.Response.StatusCode = 404; return ctx.Response.WriteAsync("no such picture"); }
-            ctx.Response.Redirect("http://" + ctx.Request.Host + "/files/v2/" + Path.GetRelativePath(Path.Combine(st.Dir, "cos"), hit).Replace('\\', '/'));
             return Task.CompletedTask;
         });
     }

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the video service API: GET /v2/index.php?Action=...&SecretId&Timestamp&Nonce&...
- * &Signature on any host. Each request's Signature must be the Base64 HMAC (SHA1, or SHA256 when
- * SignatureMethod=HmacSHA256) of "GET" + host + path + "?" + its other parameters sorted by name
+ * &Signature on any host. Each request's Signature must be the Base64 HMAC-SHA1
+ * of "GET" + host + path + "?" + its other parameters sorted by name
  * (ordinal, values unescaped) joined with &, keyed by the SecretKey that keys.json gives for its
  * SecretId; otherwise the reply is code 4100.
  * ApplyUpload gives storage settings (vod.json) and storage paths for a session, CommitUpload turns
@@ -66,8 +66,7 @@ public static class Vod
         if (key == null) return "unknown SecretId";
         string text = ctx.Request.Method + ctx.Request.Host.Host + ctx.Request.Path + "?" + string.Join("&",
             q.Keys.Where(k => k != "Signature").OrderBy(k => k, StringComparer.Ordinal).Select(k => k + "=" + q[k]));
-        using HMAC mac = q["SignatureMethod"] == "HmacSHA256" ? new HMACSHA256(Encoding.UTF8.GetBytes(key)) : new HMACSHA1(Encoding.UTF8.GetBytes(key));
-        string want = Convert.ToBase64String(mac.ComputeHash(Encoding.UTF8.GetBytes(text)));
+        string want = Convert.ToBase64String(HMACSHA1.HashData(Encoding.UTF8.GetBytes(key), Encoding.UTF8.GetBytes(text)));
         return want == q["Signature"] ? null : "signature mismatch";
     }
 
