@@ -91,7 +91,7 @@ public class Jobs_Scan : EngineTest
         Input.SetTouches();
     }
 
-    // Painted, in the shown place, and idle after its first show (a play holds the model up to 40 s).
+    // Painted, in the shown place, and idle after its first show.
     static ARPaint_status.AR_OBJ Obj(ARPaint_status st, string page) => (ARPaint_status.AR_OBJ)typeof(ARPaint_status).GetField(page).GetValue(st);
 
     ARPaint_status ReadyInPlace(string page)
@@ -122,6 +122,18 @@ public class Jobs_Scan : EngineTest
         for (int i = 1; i <= 5; i++) { Input.SetTouches(new Touch(0, new Vector2(400 + 60 * i, 200), TouchPhase.Moved, new Vector2(60, 0))); Engine.Frame(); }
         Input.SetTouches(); Engine.Frame();
         Assert.NotEqual(y, lion.scan_obj.transform.eulerAngles.y);
+
+        Animator anim = lion.scan_obj.GetComponentInChildren<Animator>();
+        foreach (bool clip in new[] { false, true })                           // an eat (no food here), then a play of a clip:
+        {                                                                       // each ends by the app's own test, idle after 4.5 s
+            st.bu_play_ani();
+            float played = Time.time;
+            Engine.Frames(2);
+            Assert.True(Field<bool>(st, "IsShowing"));
+            Assert.Equal(clip, !anim.GetCurrentAnimatorStateInfo(0).IsName("idle"));
+            Until(() => !Field<bool>(st, "IsShowing"), "the play over");
+            Assert.InRange(Time.time - played, 2.5f, 5f);                      // not the 40 s fallback
+        }
 
         st.bu_scan_show_env();                                                  // the place shows: the lion hunts the zebra
         Until(() => lion.obj_groud.activeSelf && !Field<bool>(st, "env_changing"), "the place shown");

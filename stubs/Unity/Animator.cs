@@ -1,7 +1,11 @@
 // Stands in for UnityEngine's Animator, AnimatorStateInfo, RuntimeAnimatorController and
-// StateMachineBehaviour. The controllers (data) are absent: a state's normalizedTime grows one per
-// second of game time (no state ends by itself), an Animator starts in "idle", Play enters a
-// state at the Animator's next update as Unity does, and setting "idle_stat" to 0 enters "idle".
+// StateMachineBehaviour. The controllers (data) are absent: every clip is nominally one second long
+// and loops, so a state's normalizedTime grows one per second of game time; an Animator starts in
+// "idle" and Play enters a state at the Animator's next update as Unity does. As the controllers'
+// transitions do: the walk "move" lasts while "idle_stat" is 100 (the code's walking value) and any
+// other value ends it; the talk-back's "listen" and "talk" last until the code plays "idle"; from any
+// other state, setting "idle_stat" to 0 enters "idle", and a played state goes back to "idle" by
+// itself after three loops (3 s, its exit time).
 // A scene's controller carries the state machine behaviours on its states; here the host or a test
 // hands them over with AddBehaviour(behaviour, states...), and they get OnStateEnter /
 // OnStateUpdate / OnStateExit in those states (in every state when none are named).
@@ -33,6 +37,8 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+        static readonly string[] EndedByCode = { "move", "listen", "talk" };  // no exit time
+        const float ExitTime = 3f;
         readonly List<KeyValuePair<StateMachineBehaviour, string[]>> behaviours = new List<KeyValuePair<StateMachineBehaviour, string[]>>();
         string state = "idle", pending = "idle";
         float time, pendingTime;
@@ -64,7 +70,8 @@ namespace UnityEngine
         public void SetInteger(string name, int value)
         {
             ints[name] = value;
-            if (name == "idle_stat" && value == 0) Play("idle");
+            string now = pending ?? state;
+            if (name == "idle_stat" && (now == "move" ? value != 100 : value == 0 && !EndedByCode.Contains(now))) Play("idle");
         }
 
         // Playback replays what the animator's recorder holds; nothing is ever recorded here, so the
@@ -83,6 +90,7 @@ namespace UnityEngine
             {
                 time += Time.deltaTime;
                 Each((b, info) => b.OnStateUpdate(this, info, 0));
+                if (time >= ExitTime && state != "idle" && !EndedByCode.Contains(state)) { pending = "idle"; pendingTime = 0; }
                 return;
             }
             if (entered) Each((b, info) => b.OnStateExit(this, info, 0));
