@@ -488,6 +488,7 @@ public partial class ARPaint_status : MonoBehaviour
 
 	private void _sync_exit_scan()
 	{
+		Messenger.Broadcast(ARPaintEvent.MIC_VOC_DISABLE);
 		_load_home_bg_texture();
 		uiSets.home_show();
 		uiSets.main_canvas.SetActive(value: true);

@@ -495,5 +495,28 @@ public partial class ARPaint_status : MonoBehaviour {
 			}
 		}
 	}
-}
 
+	// The talk-back microphone (ARPaint_tomcat) tells when it hears speech and plays it back; the
+	// painted model in the scan listens, then talks, then goes back to idle.
+	void OnDestroy() {
+		Messenger.RemoveListener (ARPaintEvent.MIC_VOC_REC_EBGIN, _mic_rec_begin);
+		Messenger.RemoveListener (ARPaintEvent.MIC_VOC_PLAY_EBGIN, _mic_play_begin);
+		Messenger.RemoveListener (ARPaintEvent.MIC_VOC_PLAY_END, _mic_play_end);
+	}
+
+	private bool _mic_model_ready() {
+		return cur_game_stat == GameState.IN_SCAN && tmp_ar_obj != null && is_shotted;
+	}
+
+	private void _mic_rec_begin() {
+		if (_mic_model_ready ()) tmp_ar_obj.listen_mic ();
+	}
+
+	private void _mic_play_begin() {
+		if (_mic_model_ready ()) tmp_ar_obj.talk_mic ();
+	}
+
+	private void _mic_play_end() {
+		if (_mic_model_ready ()) tmp_ar_obj.play_idle_in_scan ();
+	}
+}

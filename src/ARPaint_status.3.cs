@@ -573,6 +573,7 @@ tmp_ar_obj.obj_anch.position = new Vector3(0, 0, 0);
         ScanUI.spread_all_buttons();
         StartCoroutine(_spread_buttongs_ani());
         _paint_right_person();
+        Messenger.Broadcast(ARPaintEvent.MIC_VOC_CAN);
         
     }
      void _shot_for_uv()

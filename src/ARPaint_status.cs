@@ -598,6 +598,10 @@ public partial class ARPaint_status : MonoBehaviour {
 		Application.targetFrameRate = 15;
 
 		StartCoroutine (acc_diy_list_server ());
+
+		Messenger.AddListener (ARPaintEvent.MIC_VOC_REC_EBGIN, _mic_rec_begin);
+		Messenger.AddListener (ARPaintEvent.MIC_VOC_PLAY_EBGIN, _mic_play_begin);
+		Messenger.AddListener (ARPaintEvent.MIC_VOC_PLAY_END, _mic_play_end);
 	}
 
 	private void _ui_img_load(Image ui_img, string path) {

@@ -1,6 +1,10 @@
 // Jobs 4 and 5 from the main scene as the host builds it: a photo of a coloured page as the camera
-// frame, the page shown to the tracker, taps at the model's screen point, the scan screen's buttons.
+// frame, the page shown to the tracker, taps at the model's screen point, the scan screen's buttons,
+// a wav as what the microphone hears.
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Vuforia;
@@ -183,5 +187,74 @@ public class Jobs_Scan : EngineTest
             if (Field<int>(st, "hunting_stat") != 0) prey.Add(Field<GameObject>(st, "tmp_prey").name);
         }
         Assert.Equal(new[] { first, second }, prey);
+    }
+
+    // Mono PCM16 wav at 44100 Hz: silence, with a 440 Hz tone of amplitude 0.3 over each [from, to) second span.
+    static byte[] Wav(float seconds, params (float from, float to)[] tones)
+    {
+        var ms = new MemoryStream();
+        var w = new BinaryWriter(ms);
+        int n = (int)(seconds * 44100);
+        w.Write("RIFF".ToCharArray()); w.Write(36 + n * 2); w.Write("WAVEfmt ".ToCharArray());
+        w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(44100); w.Write(44100 * 2); w.Write((short)2); w.Write((short)16);
+        w.Write("data".ToCharArray()); w.Write(n * 2);
+        for (int i = 0; i < n; i++)
+        {
+            float t = i / 44100f;
+            w.Write((short)(tones.Any(s => t >= s.from && t < s.to) ? 0.3 * 32767 * Math.Sin(2 * Math.PI * 440 * t) : 0));
+        }
+        return ms.ToArray();
+    }
+
+    // The talk-back: the painted model listens while the child speaks and talks while the scene's
+    // ARPaint_tomcat plays the speech back, from just before it starts to a second after its end.
+    [Fact]
+    public void TheModelListensToSpeechAndTalksItBackUntilTheScanIsLeft()
+    {
+        ARPaint_status st = ReadyInPlace("lion");
+        File.WriteAllBytes(Path.Combine(Root, "mic.wav"), Wav(16, (1f, 2.5f), (12f, 13f)));
+        Environment.SetEnvironmentVariable("MIC_INPUT", Path.Combine(Root, "mic.wav"));
+        var mic = st.GetComponent<ARPaint_tomcat>();
+        var button = mic.bu_mic.GetComponent<UnityEngine.UI.Image>();
+        Animator anim = st.lion.scan_obj.GetComponentInChildren<Animator>();
+        var states = new List<string> { "idle" };
+        var events = new List<(string name, float time)>();
+        float[] played = null;
+        foreach (string e in new[] { "MIC_VOC_REC_EBGIN", "MIC_VOC_PLAY_EBGIN", "MIC_VOC_PLAY_END" })
+            Messenger.AddListener(e, () => events.Add((e, Time.time)));
+        Messenger.AddListener("MIC_VOC_PLAY_END", () => { played = new float[mic.m_AudioSource.clip.samples]; mic.m_AudioSource.clip.GetData(played, 0); });
+
+        st.gameObject.SendMessage("bu_mic_func");
+        float on = Time.time;
+        Assert.Same(mic.mat_mic_enabled, button.material);
+        Until(() =>
+        {
+            string now = new[] { "idle", "listen", "talk" }.FirstOrDefault(n => anim.GetCurrentAnimatorStateInfo(0).IsName(n));
+            if (now != states.Last()) states.Add(now);
+            return played != null && states.Last() == "idle";
+        }, "played back, and idle again");
+        Assert.Equal(new[] { "idle", "listen", "talk", "idle" }, states);
+        Assert.Equal(new[] { "MIC_VOC_REC_EBGIN", "MIC_VOC_PLAY_EBGIN", "MIC_VOC_PLAY_END" }, events.Select(e => e.name));
+        Assert.InRange(events[0].time - on, 1f, 1.2f);                 // speech heard as it starts (above 0.03)
+        // The whole 1.5 s tone (mean |0.3 sin| is 0.191) from just before it starts, then the second of
+        // quiet (below 0.018) that ended the capture and one more second.
+        Assert.InRange(played.Sum(Math.Abs), 0.95 * 0.191 * 1.5 * 44100, 1.05 * 0.191 * 1.5 * 44100);
+        Assert.InRange(Array.FindIndex(played, x => Math.Abs(x) > 0.01f), 1, (int)(0.2f * 44100));
+        Assert.InRange(played.Length / 44100f, 3.4f, 4f);
+        Assert.InRange(events[2].time - events[1].time, played.Length / 44100f, played.Length / 44100f + 0.4f);
+
+        st.gameObject.SendMessage("bu_mic_func");                                 // the button turns it off: the second speech is not heard
+        Assert.Same(mic.mat_mic_disabled, button.material);
+        Engine.Frames((int)((14f - (Time.time - on)) * 30));
+        Assert.Equal(3, events.Count);
+
+        st.gameObject.SendMessage("bu_mic_func");
+        Assert.Same(mic.mat_mic_enabled, button.material);
+        st.exit_scan_ui();                                              // leaving the scan turns it off until a model is painted again
+        Until(() => st.uiSets.main_canvas.activeSelf, "back in the main menu");
+        Assert.Same(mic.mat_mic_disabled, button.material);
+        st.gameObject.SendMessage("bu_mic_func");
+        Assert.Same(mic.mat_mic_disabled, button.material);
+        Assert.Empty(Engine.Errors);
     }
 }
