@@ -87,7 +87,7 @@ public partial class ARPaint_status : MonoBehaviour
         {
             var ttt_url = vod_get.GetComponent<VodGalleryController>().GetVodUrlByName(obj_name_this);
 
-            if (ttt_url != null || PlayerPrefs.GetString(obj_names[(int)act_obj_cur], null) != null)
+            if (ttt_url != null || PlayerPrefs.HasKey(obj_names[(int)act_obj_cur]))
             {
                 if (ttt_url != null)
                 {

@@ -83,7 +83,7 @@ public partial class ARPaint_status : MonoBehaviour
 								anim = scan_obj.GetComponentInChildren <Animator> ();
 						}
 						if (anim != null) {
-								anim.StartPlayback ();
+								anim.StopPlayback ();
 								anim.Play ("idle");
 								anim.SetInteger ("idle_stat", 0);
 						}
@@ -483,6 +483,8 @@ public partial class ARPaint_status : MonoBehaviour
 			        				audio_eat.Stop ();
 			      		if (audio_drink != null)
 			        				audio_drink.Stop ();
+			      		if (audio_eat10 != null)
+			        				audio_eat10.Stop ();
 				}
 		}
 

@@ -475,7 +475,7 @@ public partial class ARPaint_status : MonoBehaviour
 			}else {
 					Lean.LeanTouch.ScaleObject (target_transform, Lean.LeanTouch.PinchScale);
 					if(target_transform.localScale.x<tmp_ar_obj.obj_scal_rate*0.2f) {
-					target_transform.localScale=Vector3.one*tmp_ar_obj.obj_scal_rate*0.5f;
+					target_transform.localScale=Vector3.one*tmp_ar_obj.obj_scal_rate*0.2f;
 					}
 					if(target_transform.localScale.x>tmp_ar_obj.obj_scal_rate*2.5f) {
 					target_transform.localScale=Vector3.one*tmp_ar_obj.obj_scal_rate*2.5f;

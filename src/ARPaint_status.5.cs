@@ -260,7 +260,7 @@ public partial class ARPaint_status : MonoBehaviour
 		if (IsShowing) {
 			return;
 		}
-		if (ar_objs [(int)(act_obj_cur)] == null || ar_objs [(int)(act_obj_cur)].anch_water.Count < 1) {
+		if (ar_objs [(int)(act_obj_cur)] == null || ar_objs [(int)(act_obj_cur)].anch_water.Count < 2) {
 			return;
 		}
 		foreach (var item in ScanPlace.touch_ani) {

@@ -236,6 +236,7 @@ public partial class ARPaint_status : MonoBehaviour {
 				//eye time max for 5 minite, then reseume 
 				if(diff.TotalSeconds > 300) {
 					_resume_from_eye();
+					continue;
 				}
 				//for time set page
 				if(!for_parents_eye.home_panel.activeSelf) {

@@ -61,6 +61,10 @@ public partial class ARPaint_status : MonoBehaviour
 
 	private void try_play_obj_idle()
 	{
+		if (scan_obj == null)
+		{
+			return;
+		}
 		if (Ganim == null)
 		{
 			Ganim = scan_obj.GetComponent<Animator> ();
@@ -354,8 +358,8 @@ public partial class ARPaint_status : MonoBehaviour
 			return;
 		}
 		playing_time += Time.deltaTime;
-		GanimInfo = Ganim.GetCurrentAnimatorStateInfo (0);
-		if ((GanimInfo.IsName ("idle") == true && Ganim.GetInteger("idle_stat") > 10 && playing_time > 4.5f) || playing_time > 40.0f)
+		if (Ganim != null) GanimInfo = Ganim.GetCurrentAnimatorStateInfo (0);
+		if ((Ganim != null && GanimInfo.IsName ("idle") == true && Ganim.GetInteger("idle_stat") > 10 && playing_time > 4.5f) || playing_time > 40.0f)
 		{
 			playing_time = 0.0f;
 			if ((cur_game_stat == ARPaint_status.GameState.IN_SCAN && going_drink == 0) ||(cur_game_stat == ARPaint_status.GameState.IN_WORKS)) {

@@ -168,10 +168,13 @@ public class Jobs_Menu : EngineTest
         Until(() => st.ui_ending.activeSelf, "the ending screen");
         Engine.Frames(60);
         Assert.True(st.ui_ending.activeSelf);
+        st.test_end(1);                                   // a wrong answer just before: the quiz is hidden
         // the rest is timed by the wall clock: move its start five minutes back
         FieldInfo begin = typeof(ARPaint_status).GetField("sleep_begin", BindingFlags.NonPublic | BindingFlags.Instance);
         begin.SetValue(st, ((TimeSpan)begin.GetValue(st)).Subtract(TimeSpan.FromSeconds(301)));
         Until(() => !st.ui_ending.activeSelf, "the screen resumes");
+        Engine.Frames(60);
+        Assert.False(st.for_parents_eye.home_panel.activeSelf);       // and no quiz over the resumed app
     }
 
     static int Digit(Button b) { return int.Parse(b.image.sprite.name.Substring("digit_".Length)); }

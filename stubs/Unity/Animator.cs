@@ -74,9 +74,11 @@ namespace UnityEngine
             if (name == "idle_stat" && (now == "move" ? value != 100 : value == 0 && !EndedByCode.Contains(now))) Play("idle");
         }
 
-        // Playback replays what the animator's recorder holds; nothing is ever recorded here, so the
-        // animator keeps running as it was.
-        public void StartPlayback() { }
+        // In playback mode the recorder's data drives the animator and game time does not: nothing is
+        // ever recorded here, so it stays in the state it is in until StopPlayback.
+        bool playback;
+        public void StartPlayback() { playback = true; }
+        public void StopPlayback() { playback = false; }
 
         public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
 
@@ -85,7 +87,7 @@ namespace UnityEngine
         void Tick()
         {
             if (destroyed) { Engine.BeforeFrame -= Tick; return; }
-            if (!isActiveAndEnabled) return;
+            if (!isActiveAndEnabled || playback) return;
             if (pending == null)
             {
                 time += Time.deltaTime;

@@ -36,6 +36,7 @@ namespace UnityEngine
 
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Data)); }
 
+        public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
         static void Remove(string key) { Data.ints.Remove(key); Data.floats.Remove(key); Data.strings.Remove(key); }
         public static void SetInt(string key, int value) { Remove(key); Data.ints[key] = value; Save(); }
         public static void SetString(string key, string value) { Remove(key); Data.strings[key] = value ?? ""; Save(); }
@@ -44,6 +45,7 @@ namespace UnityEngine
         public static float GetFloat(string key) { return GetFloat(key, 0); }
         public static float GetFloat(string key, float defaultValue) { float v; return Data.floats.TryGetValue(key, out v) ? v : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue) { string v; return Data.strings.TryGetValue(key, out v) ? v : defaultValue; }
+        // As Unity's native call does, a null default comes back as "": GetString never gives null.
+        public static string GetString(string key, string defaultValue) { string v; return Data.strings.TryGetValue(key, out v) ? v : defaultValue ?? ""; }
     }
 }
