@@ -596,6 +596,8 @@ public class VodCosUpload : MonoBehaviour
         long fileSize = new FileInfo(m_LocalVideoPath).Length;
         long sliceCount = fileSize / m_SliceSize;
 
+        m_FileSliceInfoList.Clear();
+
         for (int i = 0; i < sliceCount; i++)
         {
             FileSliceInfo item = new FileSliceInfo();
@@ -930,10 +932,7 @@ public class VodCosUpload : MonoBehaviour
 
         stFile.Seek(offset, SeekOrigin.Begin);
 
-        if (fileSize < m_SliceUploadFileSize)
-        {
-            bufSize = (int)fileSize;
-        }
+        bufSize = (int)fileSize;
 
         byte[] buf = new byte[bufSize];
         int ret = stFile.Read(buf, 0, bufSize);
@@ -1049,7 +1048,7 @@ public class VodCosUpload : MonoBehaviour
 
     private string GenerateCosPostUrl(string bucketName, string remotePath)
     {
-		string url = "http://" + m_StorageRegion + VodConfig.CosPostHost + VodConfig.CosPostPath + m_StorageAppId + "/" + bucketName + VodUtil.EncodeRemotePath(remotePath);
+		string url = "https://" + m_StorageRegion + VodConfig.CosPostHost + VodConfig.CosPostPath + m_StorageAppId + "/" + bucketName + VodUtil.EncodeRemotePath(remotePath);
         return url;
     }
 

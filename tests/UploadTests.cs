@@ -41,6 +41,7 @@ public class UploadTests : EngineTest
     {
         string video = Write("rec.mp4", 200000), cover = Write("cover.jpg", 30000);
         VodCosUpload up = Upload(video, cover);
+        Assert.Contains("CosUploadFile: https://gz.file.myqcloud.com/", Log.ToString());
 
         Assert.Equal(File.ReadAllBytes(video), Fetch(up.GetVodVideoUrl()));
         Assert.Equal(File.ReadAllBytes(cover), Fetch(up.GetVodCoverUrl()));
@@ -61,6 +62,26 @@ public class UploadTests : EngineTest
         Assert.Null(up.GetVodCoverUrl());
         Assert.Equal(File.ReadAllBytes(video), Fetch(up.GetVodVideoUrl()));
         Assert.Contains("CosSliceFinishUpload: {\"code\":0", Log.ToString());
+    }
+
+    [Fact]
+    public void SlicedUploadAfterOneCutOffSendsTheNewVideosSlices()
+    {
+        VodCosUpload up = new GameObject("uiman").AddComponent<VodCosUpload>();
+        Engine.Frame();
+        up.UploadVodFile(Write("long.mp4", 3600000), null, 1, true);
+        Until(() => Log.ToString().Contains("CosSliceInitUpload: {"), "slices begun");
+        string server = Environment.GetEnvironmentVariable("UNITY_SERVER");
+        Environment.SetEnvironmentVariable("UNITY_SERVER", null);   // the network drops during the upload
+        Until(() => up.GetUploadingProgress() == 100, "upload ends", 20000);
+        Assert.Null(up.GetVodShareUrl());
+
+        Environment.SetEnvironmentVariable("UNITY_SERVER", server);
+        string video = Write("other.mp4", 3200000);
+        up.UploadVodFile(video, null, 1, true);
+        Until(() => up.GetUploadingProgress() == 100, "upload ends", 20000);
+        Assert.NotNull(up.GetVodShareUrl());
+        Assert.Equal(File.ReadAllBytes(video), Fetch(up.GetVodVideoUrl()));
     }
 
     [Fact]
