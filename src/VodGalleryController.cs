@@ -5,8 +5,7 @@
  * launches the GetVodGalleryInfo coroutine. The coroutine makes three rounds of signed GET
  * requests: first all classes, then pages of files in the matching class, then play info for each
  * file. It broadcasts the done message if retries remain. CheckVodGalleryResult starts the whole
- * fetch again until the dictionary holds as many entries as the class reports, and then
- * unsubscribes.
+ * fetch again until every file that the class reports has its play info, and then unsubscribes.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -14,6 +13,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using SimpleJSON;
 using System;
+using System.Linq;
 using QCloudAPI_SDK.Center;
 
 public class VodGalleryController : MonoBehaviour {
@@ -63,10 +63,10 @@ public class VodGalleryController : MonoBehaviour {
 
     void CheckVodGalleryResult()
     {
-        // The fetch is complete only when the class reported a positive file count and every file
-        // gave a URL. Example: fileNum 12 with 11 dictionary entries triggers another full fetch.
-        // A class that is missing or has zero files also counts as a failure.
-        if(m_VodGalleryClassInfo.fileNum > 0 && m_VodUrlDirectory.Count == m_VodGalleryClassInfo.fileNum)
+        // The fetch is complete only when the class reported a positive file count and every listed
+        // file got its play info. Example: 12 files, one without play info, trigger another full
+        // fetch. A class that is missing or has zero files also counts as a failure.
+        if(m_VodGalleryClassInfo.fileNum > 0 && m_VodGalleryClassInfo.vodItemList.Values.All(item => item.playInfoList.Count > 0))
         {
             Debug.Log("CheckVodGalleryResult: Got all vod gallery info tatally " + m_VodUrlDirectory.Count);
             Messenger.RemoveListener("GET_VOD_GAlLERY_DONE", CheckVodGalleryResult);
@@ -167,8 +167,8 @@ public class VodGalleryController : MonoBehaviour {
             int totalReqNum = 0;
             int pageNo = 1;
             // Requests pages of 10 files. pageNo advances only when a page returned files, so a
-            // failed page is asked for again. Example: fileNum 23 gives pages 1, 2 and 3 returning
-            // 10, 10 and 3 files, which brings totalReqNum to 23.
+            // failed or empty page is asked for again, using up a retry. Example: fileNum 23 gives
+            // pages 1, 2 and 3 returning 10, 10 and 3 files, which brings totalReqNum to 23.
             do
             {
                 pars.Clear();
@@ -203,6 +203,7 @@ public class VodGalleryController : MonoBehaviour {
                     catch (Exception e)
                     {
                         Debug.LogWarning(e);
+                        json_ret = null;
                     }
                 }
                 else
@@ -222,6 +223,10 @@ public class VodGalleryController : MonoBehaviour {
                     {
                         pageNo++;
                         totalReqNum += tmpNum;
+                    }
+                    else
+                    {
+                        retryTimes--;
                     }
                 }
             } while (totalReqNum < classFileNum && retryTimes > 0);
@@ -262,6 +267,7 @@ public class VodGalleryController : MonoBehaviour {
                         catch (Exception e)
                         {
                             Debug.LogWarning(e);
+                            json_ret = null;
                         }
                     }
                     else
@@ -358,8 +364,8 @@ public class VodGalleryController : MonoBehaviour {
 
     /// <summary>
     /// Returns how many entries fileSet held, or 0 when code is nonzero, and the caller uses that
-    /// count to move to the next page. SortedList.Add throws if a fileName is already present, for
-    /// example when the same file arrives on two pages.
+    /// count to move to the next page. A fileName already present keeps its first entry, for example
+    /// when two files share a name or the same file arrives on two pages.
     /// </summary>
     private int ParseClassVodJson(VodClassInfo classInfo, JSONNode json)
     {
@@ -371,6 +377,10 @@ public class VodGalleryController : MonoBehaviour {
             for (int i = 0; i < fileNum; i++)
             {
                 string key = json["fileSet"][i]["fileName"].Value;
+                if (classInfo.vodItemList.ContainsKey(key))
+                {
+                    continue;
+                }
                 VodItemInfo itemInfo = new VodItemInfo();
 
                 classInfo.vodItemList.Add(key, itemInfo);
@@ -379,7 +389,7 @@ public class VodGalleryController : MonoBehaviour {
                 itemInfo.fileId = json["fileSet"][i]["fileId"].Value;
                 itemInfo.fileName = key;
                 itemInfo.fileSize = json["fileSet"][i]["size"].AsInt;
-                itemInfo.fileDuration = json["fileSet"][i]["status"].AsInt;
+                itemInfo.fileDuration = json["fileSet"][i]["duration"].AsInt;
                 itemInfo.fileStatus = json["fileSet"][i]["status"].AsInt;
                 itemInfo.imageUrl = json["fileSet"][i]["imageUrl"].Value;
                 itemInfo.playInfoList = new List<VodItemPlayInfo>();

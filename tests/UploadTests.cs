@@ -2,7 +2,9 @@
 // stand-in: the video service API and cloud storage, simple and sliced uploads, a refused key.
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
+using System.Text.Json;
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
@@ -34,6 +36,22 @@ public class UploadTests : EngineTest
         up.UploadVodFile(video, cover, 1, true);
         Until(() => up.GetUploadingProgress() == 100, "upload ends", 20000);
         return up;
+    }
+
+    // the gallery's class as the video service holds it: (name, transcoded) from the oldest file on
+    void SeedClass(params (string name, bool transcoded)[] files)
+    {
+        var list = files.Select((f, i) => new { fileId = (i + 1).ToString(), fileName = f.name, classId = "352651", size = 100,
+            createTime = 1500000000 + i, appId = "10001", bucket = "vod", video = "/" + i + "/" + f.name + ".mp4", cover = (string)null, transcode = f.transcoded });
+        File.WriteAllText(Path.Combine(ServerState, "vod-db.json"), JsonSerializer.Serialize(new { next = files.Length + 1, sessions = new { }, files = list }));
+    }
+
+    VodGalleryController Gallery()
+    {
+        PlayerPrefs.SetString("REG_ID_SAVE", "20180101");
+        MainScene.Build();
+        Engine.Frame();
+        return GameObject.FindWithTag("uiman").GetComponent<ARPaint_status>().vod_get.GetComponent<VodGalleryController>();
     }
 
     [Fact]
@@ -100,6 +118,30 @@ public class UploadTests : EngineTest
         up.UploadVodFile(video, null, 1, true);
         Until(() => gallery.GetVodUrlByName(up.GetUpladFileName() ?? "") != null, "the gallery lists the upload", 20000);
         Assert.Equal(File.ReadAllBytes(video), Fetch(gallery.GetVodUrlByName(up.GetUpladFileName())));
+    }
+
+    [Fact]
+    public void GalleryWithNamesAlikeOrUntranscodedFilesIsFetchedOnce()
+    {
+        SeedClass(("banma", true), ("banma", true), ("Lion", true), ("lion", true), ("tiger", false));
+        VodGalleryController gallery = Gallery();
+        Until(() => Log.ToString().Contains("CheckVodGalleryResult: Got all"), "the gallery fetched");
+        Assert.EndsWith("/vod/1/banma.mp4", gallery.GetVodUrlByName("banma"));   // the newest of the two
+        Assert.NotNull(gallery.GetVodUrlByName("LION"));
+        Assert.Null(gallery.GetVodUrlByName("tiger"));
+    }
+
+    [Fact]
+    public void GalleryStopsAskingForAPageThatStaysEmpty()
+    {
+        SeedClass(Enumerable.Range(0, 11).Select(i => ("v" + i, true)).ToArray());
+        Gallery();
+        Until(() => Log.ToString().Contains("name=Preload fileNum=11"), "the class counted");
+        SeedClass(Enumerable.Range(1, 10).Select(i => ("v" + i, true)).ToArray());   // the oldest deleted: page 2 is empty
+        for (DateTime end = DateTime.UtcNow.AddSeconds(1); DateTime.UtcNow < end; ) Engine.Frame();
+        Environment.SetEnvironmentVariable("UNITY_SERVER", null);
+        for (DateTime end = DateTime.UtcNow.AddSeconds(0.5); DateTime.UtcNow < end; ) Engine.Frame();
+        Assert.DoesNotContain("\nCannot resolve destination host", Log.ToString());   // the gallery's request error
     }
 
     [Fact]
