@@ -138,7 +138,7 @@ public class UploadTests : EngineTest
         Gallery();
         Until(() => Log.ToString().Contains("name=Preload fileNum=11"), "the class counted");
         SeedClass(Enumerable.Range(1, 10).Select(i => ("v" + i, true)).ToArray());   // the oldest deleted: page 2 is empty
-        for (DateTime end = DateTime.UtcNow.AddSeconds(1); DateTime.UtcNow < end; ) Engine.Frame();
+        for (DateTime end = DateTime.UtcNow.AddSeconds(3); DateTime.UtcNow < end; ) Engine.Frame();
         Environment.SetEnvironmentVariable("UNITY_SERVER", null);
         for (DateTime end = DateTime.UtcNow.AddSeconds(0.5); DateTime.UtcNow < end; ) Engine.Frame();
         Assert.DoesNotContain("\nCannot resolve destination host", Log.ToString());   // the gallery's request error
