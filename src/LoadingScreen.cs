@@ -193,7 +193,7 @@ public class LoadingScreen : MonoBehaviour {
                         UnityWebRequest web_rq = UnityWebRequest.Get (ad_img_url);
                         yield return web_rq.Send ();
 
-                        if (web_rq.isError) {
+                        if (web_rq.isError || web_rq.responseCode >= 400) {
                             Debug.Log (web_rq.error);
                         } else {
 
@@ -251,7 +251,7 @@ public class LoadingScreen : MonoBehaviour {
                         UnityWebRequest logo_www = UnityWebRequest.Get (qrcode_url);
                         yield return logo_www.Send ();
 
-                        if (logo_www.isError) {
+                        if (logo_www.isError || logo_www.responseCode >= 400) {
                             Debug.Log (logo_www.error);
                         } else {
 

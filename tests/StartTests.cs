@@ -86,6 +86,18 @@ public class StartTests : EngineTest
     }
 
     [Fact]
+    public void ImagesMissingOnTheServerAreNotCached()
+    {
+        StartServer();
+        File.Delete(Path.Combine(ServerState, "static", "ad.png"));
+        File.Delete(Path.Combine(ServerState, "static", "qrcode.png"));
+        Open(1);
+        Until(() => SceneManager.GetActiveScene().buildIndex == 2, "the main scene");
+        Assert.Equal("", PlayerPrefs.GetString("ADVERSION", "") + PlayerPrefs.GetString("QRVERSION", ""));
+        Assert.False(File.Exists(AdFile) || File.Exists(QrFile));
+    }
+
+    [Fact]
     public void NetworkFailureKeepsOldVersions()
     {
         System.Environment.SetEnvironmentVariable("UNITY_SERVER", "http://127.0.0.1:1");
