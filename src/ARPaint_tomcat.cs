@@ -71,12 +71,14 @@ public class ARPaint_tomcat : MonoBehaviour {
     }
 
     /// <summary>
-    /// Clearing m_EnableRecPlay stops Update's level checks at once, while the coroutine leaves its
-    /// loop only after the recording in progress has ended.
+    /// Clearing m_EnableRecPlay stops Update's level checks, and the recording in progress ends here
+    /// where it stands; the coroutine plays back any speech it caught and then leaves its loop.
     /// </summary>
     void _DisableMicRec()
     {
         m_EnableRecPlay = false;
+        m_StopPostion = Microphone.GetPosition(m_MicDevice);
+        Microphone.End(m_MicDevice);
         mic_enabled = false;
         bu_mic.GetComponent<CanvasRenderer>().GetComponent<Image>().material = mat_mic_disabled;
     }
@@ -106,11 +108,12 @@ public class ARPaint_tomcat : MonoBehaviour {
     {
 
         // Chooses the branch from mic_enabled and sends the new state to listeners; the ON message
-        // is sent even when _EnableMicRec returned early.
+        // is sent only when _EnableMicRec did turn the mic on.
         if (!mic_enabled)
         {
             _EnableMicRec();
-            Messenger.Broadcast("MIC_VOC_IS_ON");
+            if (mic_enabled)
+                Messenger.Broadcast("MIC_VOC_IS_ON");
         }
         else
         {
@@ -143,6 +146,8 @@ public class ARPaint_tomcat : MonoBehaviour {
     private int m_StartPostion = 0, m_StopPostion = 0;
     private float m_StartTime, m_StopTime;
     private bool m_InRecording;
+    // Set while _PlayRecordSound runs: enabling again meanwhile starts no second loop.
+    private bool m_InRecPlay;
 
     string m_MicDevice;
 
@@ -231,15 +236,17 @@ public class ARPaint_tomcat : MonoBehaviour {
     // PlayRecordSound (Coroutine)
     public void PlayRecordSound()
     {
-        StartCoroutine(_PlayRecordSound());
+        if (!m_InRecPlay)
+            StartCoroutine(_PlayRecordSound());
     }
 
     public IEnumerator _PlayRecordSound()
     {
+        m_InRecPlay = true;
         Debug.Log("Start Recording");
 
-        // Speech markers are reset once, when the coroutine starts; after that, m_InRecording is
-        // cleared only after each capture.
+        // Speech markers are reset once, when the coroutine starts (the stop position also before
+        // each recording); after that, m_InRecording is cleared only after each capture.
         m_StartPostion = 0;
         m_StopPostion = 0;
         m_StartTime = 0;
@@ -247,14 +254,16 @@ public class ARPaint_tomcat : MonoBehaviour {
 
         while (m_EnableRecPlay)
         {
+            // A recording that fills its clip sets no stop position, so the last capture's is dropped.
+            m_StopPostion = 0;
             // This is Rec Start, If call Microphone.End then Rec IsRecording => false
             m_AudioClip = Microphone.Start(m_MicDevice, false, m_SampleDurationSec, m_SampleFreq);
 
             // Wait While Recording
             while (Microphone.IsRecording(m_MicDevice))
             {
-                // The wait ends either after Microphone.End from CheckMicSpeaking or when the
-                // 180-second clip is full.
+                // The wait ends either after Microphone.End from CheckMicSpeaking or
+                // _DisableMicRec, or when the 180-second clip is full.
                 yield return new WaitForSeconds(0.6f);
             }
 
@@ -297,6 +306,7 @@ public class ARPaint_tomcat : MonoBehaviour {
             Destroy(m_AudioClip);
 
         }
+        m_InRecPlay = false;
     }
 
 }

@@ -76,9 +76,11 @@ public class SoundEffect : MonoBehaviour
 
     void _DisableMicRec()
     {
-        // Clearing this flag stops the level checks in Update immediately; the coroutine only
-        // notices at the top of its loop, after the current recording ends.
+        // Clearing this flag stops the level checks in Update immediately, and the recording in
+        // progress ends here; the coroutine plays back any speech it caught and leaves its loop.
         m_EnableRecPlay = false;
+        m_StopPostion = Microphone.GetPosition(m_MicDevice);
+        Microphone.End(m_MicDevice);
         mic_enabled = false;
         bu_mic.GetComponent<CanvasRenderer>().GetComponent<Image>().material = mat_mic_disabled;
     }
@@ -106,12 +108,13 @@ public class SoundEffect : MonoBehaviour
     public void bu_mic_func()
     {
 
-        // The broadcast follows mic_enabled's old value, so MIC_VOC_IS_ON goes out even when the
-        // enable call returned early.
+        // The broadcast follows mic_enabled's old value; MIC_VOC_IS_ON goes out only when the
+        // enable call did turn the mic on.
         if (!mic_enabled)
         {
             _EnableMicRec();
-            Messenger.Broadcast("MIC_VOC_IS_ON");
+            if (mic_enabled)
+                Messenger.Broadcast("MIC_VOC_IS_ON");
         }
         else
         {
@@ -143,6 +146,8 @@ public class SoundEffect : MonoBehaviour
     private int m_StartPostion = 0, m_StopPostion = 0;
     private float m_StartTime, m_StopTime;
     private bool m_InRecording;
+    // Set while _PlayRecordSound runs: enabling again meanwhile starts no second loop.
+    private bool m_InRecPlay;
 
     string m_MicDevice;
 
@@ -229,11 +234,13 @@ public class SoundEffect : MonoBehaviour
     // PlayRecordSound (Coroutine)
     public void PlayRecordSound()
     {
-        StartCoroutine(_PlayRecordSound());
+        if (!m_InRecPlay)
+            StartCoroutine(_PlayRecordSound());
     }
 
     public IEnumerator _PlayRecordSound()
     {
+        m_InRecPlay = true;
         Debug.Log("Start Recording");
 
         m_StartPostion = 0;
@@ -245,6 +252,8 @@ public class SoundEffect : MonoBehaviour
         // the loop runs until m_EnableRecPlay is cleared.
         while (m_EnableRecPlay)
         {
+            // A recording that fills its clip sets no stop position, so the last capture's is dropped.
+            m_StopPostion = 0;
             // This is Rec Start, If call Microphone.End then Rec IsRecording => false
             m_AudioClip = Microphone.Start(m_MicDevice, false, m_SampleDurationSec, m_SampleFreq);
 
@@ -295,5 +304,6 @@ public class SoundEffect : MonoBehaviour
             Destroy(m_AudioClip);
 
         }
+        m_InRecPlay = false;
     }
 }

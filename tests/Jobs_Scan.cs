@@ -220,13 +220,16 @@ public class Jobs_Scan : EngineTest
         var states = new List<string> { "idle" };
         var events = new List<(string name, float time)>();
         float[] played = null;
+        bool recordingWhilePlaying = false;
         foreach (string e in new[] { "MIC_VOC_REC_EBGIN", "MIC_VOC_PLAY_EBGIN", "MIC_VOC_PLAY_END" })
             Messenger.AddListener(e, () => events.Add((e, Time.time)));
-        Messenger.AddListener("MIC_VOC_PLAY_END", () => { played = new float[mic.m_AudioSource.clip.samples]; mic.m_AudioSource.clip.GetData(played, 0); });
+        Messenger.AddListener("MIC_VOC_PLAY_END", () => { played = new float[mic.m_AudioSource.clip.samples]; mic.m_AudioSource.clip.GetData(played, 0); recordingWhilePlaying = Microphone.IsRecording(null); });
 
         st.gameObject.SendMessage("bu_mic_func");
         float on = Time.time;
         Assert.Same(mic.mat_mic_enabled, button.material);
+        st.gameObject.SendMessage("bu_mic_func");                                 // off and on again at once: still one listening loop
+        st.gameObject.SendMessage("bu_mic_func");
         Until(() =>
         {
             string now = new[] { "idle", "listen", "talk" }.FirstOrDefault(n => anim.GetCurrentAnimatorStateInfo(0).IsName(n));
@@ -234,6 +237,7 @@ public class Jobs_Scan : EngineTest
             return played != null && states.Last() == "idle";
         }, "played back, and idle again");
         Assert.Equal(new[] { "idle", "listen", "talk", "idle" }, states);
+        Assert.False(recordingWhilePlaying);
         Assert.Equal(new[] { "MIC_VOC_REC_EBGIN", "MIC_VOC_PLAY_EBGIN", "MIC_VOC_PLAY_END" }, events.Select(e => e.name));
         Assert.InRange(events[0].time - on, 1f, 1.2f);                 // speech heard as it starts (above 0.03)
         // The whole 1.5 s tone (mean |0.3 sin| is 0.191) from just before it starts, then the second of
@@ -245,6 +249,7 @@ public class Jobs_Scan : EngineTest
 
         st.gameObject.SendMessage("bu_mic_func");                                 // the button turns it off: the second speech is not heard
         Assert.Same(mic.mat_mic_disabled, button.material);
+        Assert.False(Microphone.IsRecording(null));
         Engine.Frames((int)((14f - (Time.time - on)) * 30));
         Assert.Equal(3, events.Count);
 
