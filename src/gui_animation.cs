@@ -1,6 +1,6 @@
 /*
  * Flips through the ani textures as a frame-by-frame animation, drawing the current one in a fixed
- * rectangle on every GUI pass.
+ * rectangle on each repaint, once a frame.
  */
 using UnityEngine;
 
@@ -12,7 +12,8 @@ public class gui_animation : MonoBehaviour {
 	private float time;
 
 	void OnGUI () {
-		DrawAnimation (ani);
+		if (Event.current.type == EventType.Repaint)
+			DrawAnimation (ani);
 	}
 
 	void DrawAnimation (Texture2D[] tex)

@@ -87,7 +87,7 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, float> d in doomed.ToArray())
                 if (Time.time >= d.Value - 1e-4f) { doomed.Remove(d); if (d.Key) d.Key.DestroyNow(); }
             phase = Phase.OnGUI;
-            Each("OnGUI");
+            foreach (EventType e in new[] { EventType.Layout, EventType.Repaint }) { Event.current.type = e; Each("OnGUI"); }
             phase = Phase.EndOfFrame;
             Coroutines.Resume(Phase.EndOfFrame);
             phase = Phase.None;
