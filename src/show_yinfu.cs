@@ -1,8 +1,8 @@
 /*
  * Spawns random copies of the note objects under t_parent at the tempo read from ARPaint_status.
  * y1 starts the coroutine only while t_parent is inactive, and the coroutine keeps spawning while
- * t_parent stays active. When y0 deactivates t_parent, the loop ends after its current wait and
- * destroys whatever is left in show_list.
+ * t_parent stays active. y0 deactivates t_parent, stops the coroutine and destroys whatever is left
+ * in show_list.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -37,6 +37,7 @@ public class show_yinfu : MonoBehaviour {
 		if (t_parent.activeSelf) {
 			t_parent.SetActive (false);
 		}
+		StopAllCoroutines ();
 
 		if (show_list.Count == 0) {
 			return; 
@@ -56,10 +57,10 @@ public class show_yinfu : MonoBehaviour {
 			ob_t = GameObject.Instantiate (yf_array [idx], yf_array [idx].transform.position, yf_array [idx].transform.rotation);
 			ob_t.transform.parent = t_parent.transform;
 			ob_t.transform.localScale = yf_array [idx].transform.localScale;
-			// The integer Range(-1, 1) returns only -1 or 0. With tempo 0.8, xx is -0.7 or 0 and
+			// The integer Range(-1, 2) returns -1, 0 or 1. With tempo 0.8, xx is -0.7, 0 or 0.7 and
 			// the speed is 0.07.
-			float xx = (1.5f - tempo) * Random.Range (-1, 1);
-			float zz = (1.5f - tempo) * Random.Range (-1, 1);
+			float xx = (1.5f - tempo) * Random.Range (-1, 2);
+			float zz = (1.5f - tempo) * Random.Range (-1, 2);
 			ob_t.GetComponent<random_move> ().set_speed ((1.5f - tempo) * 0.1f, xx,zz);
 			show_list.Add (ob_t);
 			ob_t.SetActive (true);

@@ -228,6 +228,13 @@ public class ModelsTests : EngineTest
         player.SendMessage("y0");
         Engine.Frames(30);
         Assert.Equal(0, parent.transform.childCount);
+
+        player.SendMessage("y1");
+        Engine.Frames(9);
+        player.SendMessage("y0");                            // off and on again within a wait
+        player.SendMessage("y1");
+        Engine.Frames(33);                                   // 1.1 s: notes at 0 and 0.6 only
+        Assert.Equal(2, parent.transform.childCount);
         Assert.Empty(Engine.Errors);
     }
 
