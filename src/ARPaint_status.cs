@@ -378,7 +378,7 @@ public partial class ARPaint_status : MonoBehaviour {
 						using (UnityWebRequest logo_www = UnityWebRequest.Get (qrcode_url)) {
 							yield return logo_www.Send ();
 
-							if (logo_www.isError) {
+							if (logo_www.isError || logo_www.responseCode >= 400) {
 								Debug.Log (logo_www.error);
 							} else {
 								Texture2D logo_tx = new Texture2D (128, 128, TextureFormat.RGB24, false);

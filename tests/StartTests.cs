@@ -95,6 +95,10 @@ public class StartTests : EngineTest
         Until(() => SceneManager.GetActiveScene().buildIndex == 2, "the main scene");
         Assert.Equal("", PlayerPrefs.GetString("ADVERSION", "") + PlayerPrefs.GetString("QRVERSION", ""));
         Assert.False(File.Exists(AdFile) || File.Exists(QrFile));
+        // the main scene asks for the QR image again
+        Until(() => File.Exists(QrFile) || Log.ToString().Split("404 Not Found").Length > 3, "the main scene's QR request");
+        Assert.Equal("", PlayerPrefs.GetString("QRVERSION", ""));
+        Assert.False(File.Exists(QrFile));
     }
 
     [Fact]
