@@ -923,7 +923,7 @@ public class VodCosUpload : MonoBehaviour
         int code = -1;
         int retryTimes = 3;
 
-        int bufSize = m_SliceSize;
+        int bufSize;
         FileStream stFile = new FileStream(filePath, FileMode.Open, FileAccess.Read);
 
         FileInfo fileInfo = new FileInfo(filePath);
