@@ -87,9 +87,9 @@ public class LoadingScreen : MonoBehaviour {
         int screen_ratio = Screen.width / (Screen.height / 10);
 
         if (screen_ratio > 19){
-            ad_mat.mainTexture = (Texture)Resources.Load<Texture2D>(img_1809_path);
+            ad_mat.mainTexture = Resources.Load<Texture2D>(img_1809_path);
         } else {
-            ad_mat.mainTexture = (Texture)Resources.Load<Texture2D>(img_1609_path);
+            ad_mat.mainTexture = Resources.Load<Texture2D>(img_1609_path);
         }
 
         // The material is shared, so a later texture swap in acc_server shows on this Image with
