@@ -229,9 +229,9 @@ public partial class ARPaint_status : MonoBehaviour
 			      		if (scan_foods.Count < 1)
 			          				return;
 			      		if (scan_foods.Count > 0) {
-			        				foreach (GameObject fect in scan_foods) {
-			          					if (fect != null) {
-			            							fect.SetActive (false);
+			        				foreach (GameObject scan_food in scan_foods) {
+			          					if (scan_food != null) {
+			            							scan_food.SetActive (false);
 			          					}
 			        				}
 			      		}
@@ -288,9 +288,9 @@ public partial class ARPaint_status : MonoBehaviour
 						if (food < 1 || food>10 || scan_foods.Count < 1)
 			          				return;
 			      		if (scan_foods.Count > 0 && food < 2) {
-			        				foreach (GameObject fect in scan_foods) {
-			          					if (fect != null) {
-			            							fect.SetActive (true);
+			        				foreach (GameObject scan_food in scan_foods) {
+			          					if (scan_food != null) {
+			            							scan_food.SetActive (true);
 			          					}
 			        				}
 			      		}
@@ -386,14 +386,14 @@ public partial class ARPaint_status : MonoBehaviour
 						obj_groud.transform.position = obj_anch.position;
 						scan_obj.transform.localScale = obj_anch.localScale * obj_base_out_place;
 						scan_obj.SetActive (true);
-				    		foreach (GameObject fect in scan_foods) {
-				      					if (fect != null) {
-				        							fect.SetActive (false);
+				    		foreach (GameObject scan_food in scan_foods) {
+				      					if (scan_food != null) {
+				        							scan_food.SetActive (false);
 				      					}
 				    		}
-				    		foreach (GameObject fect in scan_food2) {
-				      					if (fect != null) {
-				        							fect.SetActive (false);
+				    		foreach (GameObject scan_food in scan_food2) {
+				      					if (scan_food != null) {
+				        							scan_food.SetActive (false);
 				      					}
 				    		}
 				}

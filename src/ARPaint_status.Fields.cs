@@ -261,10 +261,10 @@ public partial class ARPaint_status : MonoBehaviour {
 	private TraceState tracing = TraceState.INIT;
 	private List<AR_OBJ> ar_objs = new List<AR_OBJ> ();
 	private AR_OBJ tmp_ar_obj;
-	private int[] act_obj_flags = new int[31];
-	private bool[] obj_paint_flags = new bool[31];
+	private int[] act_obj_flags = new int[(int)ActObj.A_MAX];
+	private bool[] obj_paint_flags = new bool[(int)ActObj.A_MAX];
 	private bool[] obj_save_flag;
-	private int[] obj_has_diy = new int[31];
+	private int[] obj_has_diy = new int[(int)ActObj.A_MAX];
 	private string[] obj_share_video_title;
 
 	private GameObject scan_obj;

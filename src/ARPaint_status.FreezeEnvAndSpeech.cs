@@ -91,7 +91,7 @@ public partial class ARPaint_status : MonoBehaviour
     private void _try_freeze_all()
     {
         tmp_int = 0;
-        for (int i = 1; i < 31; i++)
+        for (int i = 1; i < (int)ActObj.A_MAX; i++)
         {
             if(obj_paint_flags[(int)act_obj_cur] && ar_objs[(int)act_obj_cur].scan_flag.activeSelf)
             {
@@ -100,7 +100,7 @@ public partial class ARPaint_status : MonoBehaviour
         }
         if (tmp_int == 1 && freeze_stat == FreezeState.INIT)
         {
-            freeze_stat = (FreezeState)(int)act_obj_cur;
+            freeze_stat = (FreezeState)act_obj_cur;
             _freeze_all();
         }
     }
@@ -326,7 +326,7 @@ public partial class ARPaint_status : MonoBehaviour
         }
 
         tmp_int = 0;
-        for (int i = 1; i < 31; i++)
+        for (int i = 1; i < (int)ActObj.A_MAX; i++)
         {
             if(obj_paint_flags[(int)act_obj_cur] && ar_objs[(int)act_obj_cur].scan_flag.activeSelf)
             {
@@ -424,7 +424,7 @@ public partial class ARPaint_status : MonoBehaviour
         Resources.UnloadAsset(mat_di.mainTexture);
         mat_di.mainTexture = null;
 
-        for (int i = 1; i < 31; i++)
+        for (int i = 1; i < (int)ActObj.A_MAX; i++)
         {
             place_objs[i - 1].unload();
         }

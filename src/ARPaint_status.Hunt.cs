@@ -9,12 +9,12 @@ public partial class ARPaint_status : MonoBehaviour
 	private void _Trace_prey_new()
 	{
 		float target_spd_rate = 1f;
-		float spice = Vector3.Distance (hunt_edge.position, hunt_center.position);
-		spice = spice > 0f ? spice : -1f * spice;
+		float hunt_radius = Vector3.Distance (hunt_edge.position, hunt_center.position);
+		hunt_radius = hunt_radius > 0f ? hunt_radius : -1f * hunt_radius;
 
 		switch (tracing) {
 		case TraceState.TARGET0:
-			if (Vector3.Distance (tmp_hunter.transform.position, tmp_prey.transform.position) < spice * 0.5f) {
+			if (Vector3.Distance (tmp_hunter.transform.position, tmp_prey.transform.position) < hunt_radius * 0.5f) {
 				target_spd_rate = 1.8f;
 			}
 
@@ -26,7 +26,7 @@ public partial class ARPaint_status : MonoBehaviour
 				float _D1 = Vector3.Distance (tmp_prey.transform.position, hunt_center.position);
 				_D1 = _D1 > 0f ? _D1 : -1f * _D1;
 
-				if (_D0 < spice * 0.8f || _D1 < spice) {
+				if (_D0 < hunt_radius * 0.8f || _D1 < hunt_radius) {
 					if (_dw_TraceMoveTo (
 						   tmp_hunter,
 						   tmp_prey.transform.position,
@@ -56,11 +56,11 @@ public partial class ARPaint_status : MonoBehaviour
 	private void _Trace_prey()
 	{
 		float target_spd_rate = 1f;
-		float spice = hunt_edge.position.x - hunt_center.position.x;
-		spice = spice > 0f ? spice : -1f * spice;
+		float hunt_radius = hunt_edge.position.x - hunt_center.position.x;
+		hunt_radius = hunt_radius > 0f ? hunt_radius : -1f * hunt_radius;
 		switch (tracing) {
 		case TraceState.TARGET0:
-			if (Vector3.Distance (tmp_hunter.transform.position, tmp_prey.transform.position) < spice * 0.5f) {
+			if (Vector3.Distance (tmp_hunter.transform.position, tmp_prey.transform.position) < hunt_radius * 0.5f) {
 				target_spd_rate = 1.8f;
 			}
 
@@ -77,7 +77,7 @@ public partial class ARPaint_status : MonoBehaviour
 			tmp_hunter.transform.LookAt (tmp_prey.transform.position);
 			break;
 		case TraceState.TARGET1:
-			if (Vector3.Distance (tmp_hunter.transform.position, tmp_prey.transform.position) < spice * 0.3f) {
+			if (Vector3.Distance (tmp_hunter.transform.position, tmp_prey.transform.position) < hunt_radius * 0.3f) {
 				target_spd_rate = 1.8f;
 			}
 
@@ -88,7 +88,7 @@ public partial class ARPaint_status : MonoBehaviour
 			float _D = Vector3.Distance (tmp_hunter.transform.position, hunt_center.position);
 			_D = _D > 0f ? _D : -1f * _D;
 
-			if (_D < spice) {
+			if (_D < hunt_radius) {
 				if (_dw_TraceMoveTo (
 					   tmp_hunter,
 					   tmp_prey.transform.position,
@@ -102,7 +102,7 @@ public partial class ARPaint_status : MonoBehaviour
 			}
 			break;
 		case TraceState.TARGET2:
-			if (Vector3.Distance (tmp_hunter.transform.position, tmp_prey.transform.position) < spice * 0.2f) {
+			if (Vector3.Distance (tmp_hunter.transform.position, tmp_prey.transform.position) < hunt_radius * 0.2f) {
 				target_spd_rate = 2f;
 			}
 
@@ -113,7 +113,7 @@ public partial class ARPaint_status : MonoBehaviour
 				float _D0 = Vector3.Distance (tmp_hunter.transform.position, hunt_center.position);
 				_D0 = _D0 > 0f ? _D0 : -1f * _D0;
 
-				if (_D0 < spice) {
+				if (_D0 < hunt_radius) {
 					if (_dw_TraceMoveTo (
 						   tmp_hunter,
 						   tmp_prey.transform.position,
@@ -230,14 +230,14 @@ public partial class ARPaint_status : MonoBehaviour
 	{
 		switch (act_obj_cur) {
 		case ActObj.A_LION:
-			ar_objs [1].scan_hunt_end (hide_place, !(freeze_stat == FreezeState.INIT));
-			ar_objs [2].scan_hunt_end (hide_place, !(freeze_stat == FreezeState.INIT));
-			ar_objs [9].scan_hunt_end (hide_place, !(freeze_stat == FreezeState.INIT));
+			ar_objs [(int)ActObj.A_BANMA].scan_hunt_end (hide_place, !(freeze_stat == FreezeState.INIT));
+			ar_objs [(int)ActObj.A_CHANGJINLU].scan_hunt_end (hide_place, !(freeze_stat == FreezeState.INIT));
+			ar_objs [(int)ActObj.A_TUONIAO].scan_hunt_end (hide_place, !(freeze_stat == FreezeState.INIT));
 			break;
 		case ActObj.A_LANG:
 		case ActObj.A_LAOHU:
 		case ActObj.A_XIONG:
-			ar_objs [5].scan_hunt_end (hide_place, !(freeze_stat == FreezeState.INIT));
+			ar_objs [(int)ActObj.A_HOUZI].scan_hunt_end (hide_place, !(freeze_stat == FreezeState.INIT));
 			break;
 		}
 		if (works_tex != null) {
@@ -255,21 +255,21 @@ public partial class ARPaint_status : MonoBehaviour
 		case ActObj.A_LION:
 			switch (prey_random % 3) {
 			case 0:
-				ar_objs [1].scan_hunt_begin (hide_place, !(freeze_stat == FreezeState.INIT));
+				ar_objs [(int)ActObj.A_BANMA].scan_hunt_begin (hide_place, !(freeze_stat == FreezeState.INIT));
 				_load_shot_uv (ActObj.A_BANMA);
-				tmp_prey = ar_objs [1].scan_obj;
+				tmp_prey = ar_objs [(int)ActObj.A_BANMA].scan_obj;
 				ani_in_place.set_hunt (0, false);
 				break;
 			case 1:
-				ar_objs [2].scan_hunt_begin (hide_place, !(freeze_stat == FreezeState.INIT));
+				ar_objs [(int)ActObj.A_CHANGJINLU].scan_hunt_begin (hide_place, !(freeze_stat == FreezeState.INIT));
 				_load_shot_uv (ActObj.A_CHANGJINLU);
-				tmp_prey = ar_objs [2].scan_obj;
+				tmp_prey = ar_objs [(int)ActObj.A_CHANGJINLU].scan_obj;
 				ani_in_place.set_hunt (1, false);
 				break;
 			case 2:
-				ar_objs [9].scan_hunt_begin (hide_place, !(freeze_stat == FreezeState.INIT));
+				ar_objs [(int)ActObj.A_TUONIAO].scan_hunt_begin (hide_place, !(freeze_stat == FreezeState.INIT));
 				_load_shot_uv (ActObj.A_TUONIAO);
-				tmp_prey = ar_objs [9].scan_obj;
+				tmp_prey = ar_objs [(int)ActObj.A_TUONIAO].scan_obj;
 				ani_in_place.set_hunt (2, false);
 				break;
 			}
@@ -277,17 +277,16 @@ public partial class ARPaint_status : MonoBehaviour
 		case ActObj.A_LANG:
 		case ActObj.A_LAOHU:
 		case ActObj.A_XIONG:
-			ar_objs [5].scan_hunt_begin (hide_place, !(freeze_stat == FreezeState.INIT));
+			ar_objs [(int)ActObj.A_HOUZI].scan_hunt_begin (hide_place, !(freeze_stat == FreezeState.INIT));
 			_load_shot_uv (ActObj.A_HOUZI);
-			tmp_prey = ar_objs [5].scan_obj;
+			tmp_prey = ar_objs [(int)ActObj.A_HOUZI].scan_obj;
 			ani_in_place.set_hunt (0, false);
 			break;
 		}
 		prey_random++;
 
 		tmp_prey.transform.SetParent (tmp_ar_obj.obj_groud.transform);
-		float _scale_value = 1f;
-		_scale_value = tmp_ar_obj.obj_groud.transform.localScale.x / tmp_ar_obj.groud_scal_rate;
+		float _scale_value = tmp_ar_obj.obj_groud.transform.localScale.x / tmp_ar_obj.groud_scal_rate;
 		if (freeze_stat == FreezeState.INIT) {
 			tmp_prey.transform.localScale = tmp_prey.transform.localScale * _scale_value;
 		} else {
@@ -434,7 +433,7 @@ public partial class ARPaint_status : MonoBehaviour
 			}
 			if (obj_touching==2) {
 				if (isOver && going_drink == 0 && !is_eating && !IsShowing && hunting_stat == 0) {
-					Lean.LeanTouch.MoveObject(target_transform.transform,Lean.LeanTouch.DragDelta,cur_cam);
+					Lean.LeanTouch.MoveObject(target_transform,Lean.LeanTouch.DragDelta,cur_cam);
 					if (help_move_done == 0) {
 						PlayerPrefs.SetInt ("MOVE", 1);
 						help_move_done = 1;
@@ -486,7 +485,6 @@ public partial class ARPaint_status : MonoBehaviour
 	}
 
 	private void _scale_target(Transform target_tf,float ps){
-		var ss=Vector3.one;
 			Lean.LeanTouch.ScaleObject (target_transform, ps);
 
 			if (help_pinch_done == 0) {
@@ -499,26 +497,26 @@ public partial class ARPaint_status : MonoBehaviour
 				if (freeze_stat == FreezeState.INIT) {
 					if(ps<1f){
 						if (target_transform.localScale.x < tmp_ar_obj.groud_scal_rate * tmp_ar_obj.obj_base_in_place * tmp_ar_obj.scale_min_in_place) {
-							target_transform.localScale = ss*tmp_ar_obj.groud_scal_rate * tmp_ar_obj.obj_base_in_place * tmp_ar_obj.scale_min_in_place;
+							target_transform.localScale = Vector3.one*tmp_ar_obj.groud_scal_rate * tmp_ar_obj.obj_base_in_place * tmp_ar_obj.scale_min_in_place;
 							return;
 						}
 					}
 					if(ps>1f){
 						if (target_transform.localScale.x > tmp_ar_obj.groud_scal_rate * tmp_ar_obj.obj_base_in_place * tmp_ar_obj.scale_max_in_place) {
-							target_transform.localScale = ss *tmp_ar_obj.groud_scal_rate * tmp_ar_obj.obj_base_in_place * tmp_ar_obj.scale_max_in_place;
+							target_transform.localScale = Vector3.one *tmp_ar_obj.groud_scal_rate * tmp_ar_obj.obj_base_in_place * tmp_ar_obj.scale_max_in_place;
 							return;
 						}
 					}
 				} else {
 					if(ps<1f){
 						if (target_transform.localScale.x < tmp_ar_obj.groud_scal_rate * tmp_ar_obj.obj_freeze_in_place * tmp_ar_obj.scale_min_in_place) {
-							target_transform.localScale = ss *tmp_ar_obj.groud_scal_rate * tmp_ar_obj.obj_freeze_in_place * tmp_ar_obj.scale_min_in_place;
+							target_transform.localScale = Vector3.one *tmp_ar_obj.groud_scal_rate * tmp_ar_obj.obj_freeze_in_place * tmp_ar_obj.scale_min_in_place;
 							return;
 						}
 					}
 					if(ps>1f){
 						if (target_transform.localScale.x > tmp_ar_obj.groud_scal_rate * tmp_ar_obj.obj_freeze_in_place * tmp_ar_obj.scale_max_in_place) {
-							target_transform.localScale = ss
+							target_transform.localScale = Vector3.one
 								 *tmp_ar_obj.groud_scal_rate * tmp_ar_obj.obj_freeze_in_place * tmp_ar_obj.scale_max_in_place;
 							return;
 						}

@@ -651,7 +651,7 @@ public partial class ARPaint_status : MonoBehaviour {
 	{	if (diy_working != 0)
 			return;
 
-		if (ind < 1 || ind >= 31 )
+		if (ind < 1 || ind >= (int)ActObj.A_MAX )
 			return;
 
 		_works_load_saved_pic((ActObj)ind);

@@ -14,7 +14,7 @@ public partial class ARPaint_status : MonoBehaviour
 		{
 			return;
 		}
-		if (act_obj_cur != ARPaint_status.ActObj.NONE && act_obj_cur != ARPaint_status.ActObj.A_MAX)
+		if (act_obj_cur != ActObj.NONE && act_obj_cur != ActObj.A_MAX)
 		{
 			ar_objs[(int)act_obj_cur].play_move_sound(true);
 		}
@@ -22,7 +22,7 @@ public partial class ARPaint_status : MonoBehaviour
 
 	private void _stop_obj_sound()
 	{
-		if (act_obj_cur != ARPaint_status.ActObj.NONE && act_obj_cur != ARPaint_status.ActObj.A_MAX)
+		if (act_obj_cur != ActObj.NONE && act_obj_cur != ActObj.A_MAX)
 		{
 			ar_objs[(int)act_obj_cur].play_move_sound(false);
 		}
@@ -100,7 +100,7 @@ public partial class ARPaint_status : MonoBehaviour
 		int tt = 0;
 		bool rotated = false;
 
-		if (scan_obj == null || act_obj_cur == ARPaint_status.ActObj.NONE) {
+		if (scan_obj == null || act_obj_cur == ActObj.NONE) {
 			is_moving = false;
 		} else {
 			try_play_obj_sound ();
@@ -280,7 +280,7 @@ public partial class ARPaint_status : MonoBehaviour
 		}
 
 		going_drink = 0;
-		if (cur_game_stat == ARPaint_status.GameState.IN_SCAN) {
+		if (cur_game_stat == GameState.IN_SCAN) {
 			ScanUI.bu_play.GetComponent<Image> ().material = UIMaterial.mat_ani_stop;
 		}
 		_quiet_obj_sound();
@@ -295,31 +295,31 @@ public partial class ARPaint_status : MonoBehaviour
 		tmp_ar_obj.scan_stop_anims_sound ();
 		if (IsShowing) {
 			ar_objs[(int)act_obj_cur].scan_try_play_stop();
-			if (cur_game_stat == ARPaint_status.GameState.IN_SCAN) {
+			if (cur_game_stat == GameState.IN_SCAN) {
 				ScanUI.bu_play.GetComponent<Image> ().material = UIMaterial.mat_ani_stop;
 			}
 			switch (act_obj_cur) {
-			case ARPaint_status.ActObj.A_SOLDIER:
-			case ARPaint_status.ActObj.A_YISH:
-			case ARPaint_status.ActObj.A_NONGM:
-			case ARPaint_status.ActObj.A_YINYJ:
-			case ARPaint_status.ActObj.A_KUAID:
-			case ARPaint_status.ActObj.A_JINGCH:
-				if (cur_game_stat == ARPaint_status.GameState.IN_WORKS) {
+			case ActObj.A_SOLDIER:
+			case ActObj.A_YISH:
+			case ActObj.A_NONGM:
+			case ActObj.A_YINYJ:
+			case ActObj.A_KUAID:
+			case ActObj.A_JINGCH:
+				if (cur_game_stat == GameState.IN_WORKS) {
 					scan_obj.transform.localRotation = Quaternion.Euler (0f, 0f, 0f);
 					obj_rotate_sum = 0.0f;
 				} else {
 					scan_obj.transform.localRotation = obj_rotate;
 				}
 				break;
-			case ARPaint_status.ActObj.A_HUAJ:
-				if (cur_game_stat == ARPaint_status.GameState.IN_WORKS) {
+			case ActObj.A_HUAJ:
+				if (cur_game_stat == GameState.IN_WORKS) {
 					scan_obj.transform.localRotation = Quaternion.Euler (0f, 0f, 0f);
 					obj_rotate_sum = 0.0f;
 				}
 				break;
-			case ARPaint_status.ActObj.A_WUDJ:
-				if (cur_game_stat == ARPaint_status.GameState.IN_WORKS) {
+			case ActObj.A_WUDJ:
+				if (cur_game_stat == GameState.IN_WORKS) {
 					scan_obj.transform.localRotation = Quaternion.Euler (0f, 90f, 0f);
 					obj_rotate_sum = 90.0f;
 				} else {
@@ -329,17 +329,17 @@ public partial class ARPaint_status : MonoBehaviour
 			}
 			IsShowing = false;
 		}
-		if (act_obj_cur == ARPaint_status.ActObj.A_DAXIANG) {
+		if (act_obj_cur == ActObj.A_DAXIANG) {
 			if (scan_obj.GetComponentInChildren<ARAniEvents> () != null) {
 				scan_obj.GetComponentInChildren<ARAniEvents> ().WaterEnd ();
 			}
 		}
-		if (act_obj_cur == ARPaint_status.ActObj.A_YINYJ) {
+		if (act_obj_cur == ActObj.A_YINYJ) {
 			if (scan_obj.GetComponentInChildren<show_yinfu> () != null) {
 				scan_obj.GetComponentInChildren<show_yinfu> ().y0 ();
 			}
 		}
-		if (act_obj_cur == ARPaint_status.ActObj.A_JINGCH || act_obj_cur == ARPaint_status.ActObj.A_SOLDIER) {
+		if (act_obj_cur == ActObj.A_JINGCH || act_obj_cur == ActObj.A_SOLDIER) {
 			if (scan_obj.GetComponentInChildren<gun_light> () != null) {
 				scan_obj.GetComponentInChildren<gun_light> ().f0 ();
 			}
@@ -354,7 +354,7 @@ public partial class ARPaint_status : MonoBehaviour
 
 	private void _stop_all_animator()
 	{
-		if (act_obj_cur == ARPaint_status.ActObj.NONE || IsShowing == false) {
+		if (act_obj_cur == ActObj.NONE || IsShowing == false) {
 			return;
 		}
 		playing_time += Time.deltaTime;
@@ -362,7 +362,7 @@ public partial class ARPaint_status : MonoBehaviour
 		if ((Ganim != null && GanimInfo.IsName ("idle") == true && Ganim.GetInteger("idle_stat") > 10 && playing_time > 4.5f) || playing_time > 40.0f)
 		{
 			playing_time = 0.0f;
-			if ((cur_game_stat == ARPaint_status.GameState.IN_SCAN && going_drink == 0) ||(cur_game_stat == ARPaint_status.GameState.IN_WORKS)) {
+			if ((cur_game_stat == GameState.IN_SCAN && going_drink == 0) ||(cur_game_stat == GameState.IN_WORKS)) {
 				scan_obj.SetActive (true);
 			}
 
@@ -409,44 +409,44 @@ public partial class ARPaint_status : MonoBehaviour
 				going_drink = 0;
 			}
 
-			if (cur_game_stat == ARPaint_status.GameState.IN_SCAN) {
+			if (cur_game_stat == GameState.IN_SCAN) {
 				ScanUI.bu_play.GetComponent<Image> ().material = UIMaterial.mat_ani_stop;
 			}
 			if (isOver == false) {
 				try_play_obj_move ();
 				try_play_obj_sound();
-			} else if (cur_game_stat == ARPaint_status.GameState.IN_SCAN || cur_game_stat == ARPaint_status.GameState.IN_WORKS) {
+			} else if (cur_game_stat == GameState.IN_SCAN || cur_game_stat == GameState.IN_WORKS) {
 				try_play_obj_idle ();
 			} else {
 				_try_stop_anis ();
 			}
 			if (IsShowing) {
 				ar_objs[(int)act_obj_cur].scan_try_play_stop();
-				if (cur_game_stat == ARPaint_status.GameState.IN_SCAN) {
+				if (cur_game_stat == GameState.IN_SCAN) {
 					ScanUI.bu_play.GetComponent<Image> ().material = UIMaterial.mat_ani_stop;
 				}
 				switch (act_obj_cur) {
-				case ARPaint_status.ActObj.A_SOLDIER:
-				case ARPaint_status.ActObj.A_YISH:
-				case ARPaint_status.ActObj.A_NONGM:
-				case ARPaint_status.ActObj.A_YINYJ:
-				case ARPaint_status.ActObj.A_KUAID:
-				case ARPaint_status.ActObj.A_JINGCH:
-					if (cur_game_stat == ARPaint_status.GameState.IN_WORKS) {
+				case ActObj.A_SOLDIER:
+				case ActObj.A_YISH:
+				case ActObj.A_NONGM:
+				case ActObj.A_YINYJ:
+				case ActObj.A_KUAID:
+				case ActObj.A_JINGCH:
+					if (cur_game_stat == GameState.IN_WORKS) {
 						scan_obj.transform.localRotation = Quaternion.Euler (0f, 0f, 0f);
 						obj_rotate_sum = 0.0f;
 					} else {
 						scan_obj.transform.localRotation = obj_rotate;
 					}
 					break;
-				case ARPaint_status.ActObj.A_HUAJ:
-					if (cur_game_stat == ARPaint_status.GameState.IN_WORKS) {
+				case ActObj.A_HUAJ:
+					if (cur_game_stat == GameState.IN_WORKS) {
 						scan_obj.transform.localRotation = Quaternion.Euler (0f, 0f, 0f);
 						obj_rotate_sum = 0.0f;
 					}
 					break;
-				case ARPaint_status.ActObj.A_WUDJ:
-					if (cur_game_stat == ARPaint_status.GameState.IN_WORKS) {
+				case ActObj.A_WUDJ:
+					if (cur_game_stat == GameState.IN_WORKS) {
 						scan_obj.transform.localRotation = Quaternion.Euler (0f, 90f, 0f);
 						obj_rotate_sum = 90.0f;
 					} else {
@@ -463,15 +463,15 @@ public partial class ARPaint_status : MonoBehaviour
 
 	private void MoveTo(Vector3 target_pos)
 	{
-		if (cur_game_stat != ARPaint_status.GameState.IN_SCAN && cur_game_stat != ARPaint_status.GameState.IN_WORKS) {
+		if (cur_game_stat != GameState.IN_SCAN && cur_game_stat != GameState.IN_WORKS) {
 			return;
 		}
-		if (scan_obj == null || act_obj_cur == ARPaint_status.ActObj.NONE) {
+		if (scan_obj == null || act_obj_cur == ActObj.NONE) {
 			return;
 		}
 		_stop_all_animator ();
 
-		if (cur_game_stat == ARPaint_status.GameState.IN_WORKS) {
+		if (cur_game_stat == GameState.IN_WORKS) {
 			return;
 		}
 		if(isOver){
@@ -492,56 +492,56 @@ public partial class ARPaint_status : MonoBehaviour
 			Vector3 offset_t = target_pos - scan_obj.transform.position;
 			Vector3 point_next = scan_obj.transform.position;
 			switch (act_obj_cur) {
-			case ARPaint_status.ActObj.A_TEACHER:
-			case ARPaint_status.ActObj.A_CHUSHI:
-			case ARPaint_status.ActObj.A_YISH:
-			case ARPaint_status.ActObj.A_NONGM:
-			case ARPaint_status.ActObj.A_WUDJ:
-			case ARPaint_status.ActObj.A_YINYJ:
+			case ActObj.A_TEACHER:
+			case ActObj.A_CHUSHI:
+			case ActObj.A_YISH:
+			case ActObj.A_NONGM:
+			case ActObj.A_WUDJ:
+			case ActObj.A_YINYJ:
 				if (hide_place) {
 					point_next += offset_t.normalized * speed * 0.7f * speed_rate * Time.deltaTime;
 				} else {
 					point_next += offset_t.normalized * speed * 0.3f * speed_rate * Time.deltaTime;
 				}
 				break;
-			case ARPaint_status.ActObj.A_SOLDIER:
-			case ARPaint_status.ActObj.A_KUAID:
+			case ActObj.A_SOLDIER:
+			case ActObj.A_KUAID:
 				if (hide_place) {
 					point_next += offset_t.normalized * speed * 1.0f * speed_rate * Time.deltaTime;
 				} else {
 					point_next += offset_t.normalized * speed * 0.6f * speed_rate * Time.deltaTime;
 				}
 				break;
-			case ARPaint_status.ActObj.A_JINGCH:
-			case ARPaint_status.ActObj.A_HUAJ:
+			case ActObj.A_JINGCH:
+			case ActObj.A_HUAJ:
 				if (hide_place) {
 					point_next += offset_t.normalized * speed * 0.8f * speed_rate * Time.deltaTime;
 				} else {
 					point_next += offset_t.normalized * speed * 0.3f * speed_rate * Time.deltaTime;
 				}
 				break;
-			case ARPaint_status.ActObj.A_BANMA:
-			case ARPaint_status.ActObj.A_CHANGJINLU:
-			case ARPaint_status.ActObj.A_HOUZI:
-			case ARPaint_status.ActObj.A_LANG:
-			case ARPaint_status.ActObj.A_LAOHU:
-			case ARPaint_status.ActObj.A_LION:
-			case ARPaint_status.ActObj.A_TUONIAO:
-			case ARPaint_status.ActObj.A_XIONG:
+			case ActObj.A_BANMA:
+			case ActObj.A_CHANGJINLU:
+			case ActObj.A_HOUZI:
+			case ActObj.A_LANG:
+			case ActObj.A_LAOHU:
+			case ActObj.A_LION:
+			case ActObj.A_TUONIAO:
+			case ActObj.A_XIONG:
 				if (hide_place) {
 					point_next += offset_t.normalized * speed * 1.0f * speed_rate * Time.deltaTime;
 				} else {
 					point_next += offset_t.normalized * speed * 0.8f * speed_rate * Time.deltaTime;
 				}
 				break;
-			case ARPaint_status.ActObj.A_HEMA:
+			case ActObj.A_HEMA:
 				if (hide_place) {
 					point_next += offset_t.normalized * speed * 0.8f * speed_rate * Time.deltaTime;
 				} else {
 					point_next += offset_t.normalized * speed * 0.6f * speed_rate * Time.deltaTime;
 				}
 				break;
-			case ARPaint_status.ActObj.A_DAXIANG:
+			case ActObj.A_DAXIANG:
 				if (hide_place) {
 					point_next += offset_t.normalized * speed * 0.4f * speed_rate * Time.deltaTime;
 				} else {
@@ -702,7 +702,7 @@ public partial class ARPaint_status : MonoBehaviour
 				playing_time = 4.0f;
 				break;
 			case 61:
-				if (act_obj_cur == ARPaint_status.ActObj.A_WUDJ) {
+				if (act_obj_cur == ActObj.A_WUDJ) {
 					scan_obj.transform.LookAt (ar_objs [(int)act_obj_cur].water_center [1]);
 				} else {
 					scan_obj.transform.LookAt (ar_objs [(int)act_obj_cur].water_center [0]);
@@ -733,7 +733,7 @@ public partial class ARPaint_status : MonoBehaviour
 				playing_time = 4.0f;
 				break;
 			case 82:
-				if (act_obj_cur == ARPaint_status.ActObj.A_HOUZI) {
+				if (act_obj_cur == ActObj.A_HOUZI) {
 					scan_obj.SetActive (false);
 					if (monkey2.activeSelf == false) {
 						monkey2.SetActive (true);
@@ -759,7 +759,7 @@ public partial class ARPaint_status : MonoBehaviour
 				}
 				break;
 			case 91:
-				if (act_obj_cur == ARPaint_status.ActObj.A_WUDJ) {
+				if (act_obj_cur == ActObj.A_WUDJ) {
 					scan_obj.transform.LookAt (ar_objs [(int)act_obj_cur].water_center [1]);
 				} else {
 					scan_obj.transform.LookAt (ar_objs [(int)act_obj_cur].water_center [0]);

@@ -134,7 +134,6 @@ public partial class ARPaint_status : MonoBehaviour {
 		// passes 1. Play variants 0 and 1 run in place, and play variant 2 hands off to
 		// _goto_drink with 82.
 		case ActObj.A_HOUZI:
-		// such as the monkey so far.
 			Ganim = ar_objs [(int)act_obj_cur].scan_obj.GetComponent<Animator> ();
 			if (Ganim == null) {
 				Ganim = scan_obj.GetComponentInChildren<Animator> ();

@@ -85,31 +85,31 @@ public partial class ARPaint_status : MonoBehaviour
         vod_link_got = false;
         if (RegDone && vod_get.activeSelf)
         {
-            var ttt_url = vod_get.GetComponent<VodGalleryController>().GetVodUrlByName(obj_name_this);
+            var video_url = vod_get.GetComponent<VodGalleryController>().GetVodUrlByName(obj_name_this);
 
-            if (ttt_url != null || PlayerPrefs.HasKey(obj_names[(int)act_obj_cur]))
+            if (video_url != null || PlayerPrefs.HasKey(obj_names[(int)act_obj_cur]))
             {
-                if (ttt_url != null)
+                if (video_url != null)
                 {
                     if (!Debug_on_pc)
-                        PlayerPrefs.SetString(obj_names[(int)act_obj_cur], ttt_url);
+                        PlayerPrefs.SetString(obj_names[(int)act_obj_cur], video_url);
                 }
                 else
                 {
-                    ttt_url = PlayerPrefs.GetString(obj_names[(int)act_obj_cur]);
-                    if (ttt_url == null)
+                    video_url = PlayerPrefs.GetString(obj_names[(int)act_obj_cur]);
+                    if (video_url == null)
                     { // use default settings
-                        ttt_url = video_url_pre + obj_video_urls[(int)act_obj_cur] + video_url_name;
+                        video_url = video_url_pre + obj_video_urls[(int)act_obj_cur] + video_url_name;
                     }
                 }
                 vod_link_got = true;
-                works_video_file = ttt_url;
+                works_video_file = video_url;
             }
             else
             {
-                ttt_url = video_url_pre + obj_video_urls[(int)act_obj_cur] + video_url_name;
+                video_url = video_url_pre + obj_video_urls[(int)act_obj_cur] + video_url_name;
                 vod_link_got = true;
-                works_video_file = ttt_url;
+                works_video_file = video_url;
             }
 
         }
@@ -260,7 +260,7 @@ public partial class ARPaint_status : MonoBehaviour
 
     private void _common_stop_all_talking()
     {
-        foreach (ARPaint_status.AR_OBJ obj in ar_objs)
+        foreach (AR_OBJ obj in ar_objs)
         {
             if (obj != null)
                 obj.stop_all_audio_in_scan();

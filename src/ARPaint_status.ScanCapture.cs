@@ -65,7 +65,7 @@ public partial class ARPaint_status : MonoBehaviour {
             return;
         }
 /******   clean all stat which is not in scan   *********/
-        if (is_shotted && !obj_paint_flags[(int)act_obj_cur] && freeze_stat != 0)//after shottedb must frezze, and must after init
+        if (is_shotted && !obj_paint_flags[(int)act_obj_cur] && freeze_stat != FreezeState.INIT)//after shottedb must frezze, and must after init
         {
             game_init();
             return;
@@ -448,7 +448,7 @@ tmp_ar_obj.obj_anch.position = new Vector3(0, 0, 0);
             case ActObj.A_YINYJ://have visual anim , random
                 {
                     ar_objs[(int)act_obj_cur].scan_obj.transform.localRotation = Quaternion.Euler(0, -100, 0);
-                    int random = (int)UnityEngine.Random.Range(0, 3);
+                    int random = UnityEngine.Random.Range(0, 3);
                     _set_piano_tempo(random);
                     _piano_load();
                     tmp_ar_obj.play_audios[random].clip = piano_clip_list[random % (piano_clip_list.Count)];

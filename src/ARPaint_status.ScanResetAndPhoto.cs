@@ -101,7 +101,7 @@ public partial class ARPaint_status : MonoBehaviour
 
 	private void _reset_paint_flag()
 	{
-		for (int index = 0; index < 31; ++index) {
+		for (int index = 0; index < (int)ActObj.A_MAX; ++index) {
 			obj_paint_flags [index] = false;
 		}
 	}

@@ -13,7 +13,7 @@ public partial class ARPaint_status : MonoBehaviour
 		if (_need_pause_track()) {
 			return;
 		}
-		for (int i = 0; i < 31; i++) {
+		for (int i = 0; i < (int)ActObj.A_MAX; i++) {
 			act_obj_flags [i] = 0;
 		}
 		for (int i = 1; i < ar_objs.Count; i++) {
@@ -51,7 +51,7 @@ public partial class ARPaint_status : MonoBehaviour
 				break;
 			}
 		case 1:
-			if (freeze_stat == 0) {
+			if (freeze_stat == FreezeState.INIT) {
 				int pai_count = 0;
 				for (int i = 1; i < ar_objs.Count; i++) {
 					if (obj_paint_flags [i]) {
@@ -60,13 +60,13 @@ public partial class ARPaint_status : MonoBehaviour
 				}
 				if (pai_count == 0) {
 					int j;
-					for (j = 1; j < 31; j++) {
+					for (j = 1; j < (int)ActObj.A_MAX; j++) {
 						if (ar_objs [j].scan_flag.activeSelf) {
 							act_obj_cur = (ActObj)j;
 							break;
 						}
 					}
-					if (j < 31) {
+					if (j < (int)ActObj.A_MAX) {
 						if (cur_image_target == null) {
 							tmp_ar_obj = ar_objs [(int)(act_obj_cur)];
 							scan_obj = tmp_ar_obj.scan_obj;
@@ -291,7 +291,7 @@ public partial class ARPaint_status : MonoBehaviour
 		case 3:
 			{
 				if (act_obj_cur == ActObj.A_CHANGJINLU) {
-					if (scan_obj.transform.localPosition.z > ar_objs [2].anch_water [2].localPosition.z) {
+					if (scan_obj.transform.localPosition.z > ar_objs [(int)ActObj.A_CHANGJINLU].anch_water [2].localPosition.z) {
 						going_drink = 31;
 					} else {
 						going_drink = 21;
@@ -350,7 +350,7 @@ public partial class ARPaint_status : MonoBehaviour
 			try_play_obj_move ();
 			try_play_obj_sound ();
 		}
-		AnchInScan.anch_target.position = new Vector3 (target.x, target.y, target.z);
+		AnchInScan.anch_target.position = target;
 		isOver = false;
 		step_num = 0;
 		at_point = 0;

@@ -352,14 +352,14 @@ public partial class ARPaint_status : MonoBehaviour
 					StartCoroutine (_handle_act_ico ());
 			}
 
-			if (pre_hunting && act_obj_cur != 0 && !_is_hunt_audio_on ()) {
+			if (pre_hunting && act_obj_cur != ActObj.NONE && !_is_hunt_audio_on ()) {
 				pre_hunting = false;
 				_dw_try_tracing ();
 			}
 		}
 		
-		if ((cur_game_stat == GameState.IN_SCAN && act_obj_cur != 0)
-		    || (cur_game_stat == GameState.IN_WORKS && act_obj_cur != 0)
+		if ((cur_game_stat == GameState.IN_SCAN && act_obj_cur != ActObj.NONE)
+		    || (cur_game_stat == GameState.IN_WORKS && act_obj_cur != ActObj.NONE)
 		    ) {
 			if (!IsShowing && !_need_pause_track ()) {
 				idle_time += Time.deltaTime;
@@ -379,7 +379,7 @@ public partial class ARPaint_status : MonoBehaviour
 			// 每帧从AnchInScan更新目标物位置坐标
 			if (!isOver)
 				target = AnchInScan.anch_target.position;
-			if (act_obj_cur != 0 
+			if (act_obj_cur != ActObj.NONE 
 			    && !_need_pause_track ()) {
 				MoveTo (target);
 			} else if (cur_game_stat == GameState.IN_SCAN
@@ -428,7 +428,7 @@ public partial class ARPaint_status : MonoBehaviour
 
 						if (hide_place) {
 							if (cur_game_stat == GameState.IN_SCAN && Input.touchCount == 1) {
-								if (freeze_stat == 0)
+								if (freeze_stat == FreezeState.INIT)
 									gRay = ARCam.ScreenPointToRay (Input.GetTouch (0).position);
 								else
 									gRay = freeze_cam.ScreenPointToRay (Input.GetTouch (0).position);
@@ -450,7 +450,7 @@ public partial class ARPaint_status : MonoBehaviour
 						} else {
 							if (null!= scan_obj && Input.touchCount == 1) {
 								Vector3 op;
-								if (freeze_stat == 0)
+								if (freeze_stat == FreezeState.INIT)
 									op = ARCam.WorldToScreenPoint (scan_obj.transform.position);
 								else
 									op = freeze_cam.WorldToScreenPoint (scan_obj.transform.position);
@@ -461,7 +461,7 @@ public partial class ARPaint_status : MonoBehaviour
 								if (tmpx < 150.0f && tmpy < 150.0f) {
 									obj_touching = 2;
 								} else {
-									if (freeze_stat == 0)
+									if (freeze_stat == FreezeState.INIT)
 										gRay = ARCam.ScreenPointToRay (Input.GetTouch (0).position);
 									else
 										gRay = freeze_cam.ScreenPointToRay (Input.GetTouch (0).position);
@@ -511,7 +511,7 @@ public partial class ARPaint_status : MonoBehaviour
 						if (cur_game_stat == GameState.IN_WORKS) {
 							gRay = ShowingCam.ScreenPointToRay (Input.GetTouch (0).position);
 						} else {
-							if (freeze_stat == 0)
+							if (freeze_stat == FreezeState.INIT)
 								gRay = ARCam.ScreenPointToRay (Input.GetTouch (0).position);
 							else
 								gRay = freeze_cam.ScreenPointToRay (Input.GetTouch (0).position);
@@ -543,7 +543,7 @@ public partial class ARPaint_status : MonoBehaviour
 		if (Input.touchCount > 0) {
 			if(Input.GetTouch(0).phase != TouchPhase.Ended 
 				&& Input.GetTouch(0).phase != TouchPhase.Canceled){
-				if (freeze_stat == 0)
+				if (freeze_stat == FreezeState.INIT)
 					gRay = ARCam.ScreenPointToRay (Input.GetTouch (0).position);
 				else
 					gRay = freeze_cam.ScreenPointToRay (Input.GetTouch (0).position);
@@ -643,10 +643,9 @@ public partial class ARPaint_status : MonoBehaviour
 
 	IEnumerator _play_env_fx (ActObj role)
 	{
-		int cur_act = 0;
-		cur_act += (int)role;
+		int cur_act = (int)role;
 		while (cur_game_stat == GameState.IN_SCAN && act_obj_cur == (ActObj)cur_act && fx_on != 0) {
-			float timing = UnityEngine.Random.Range (20, rec_max_seconds) * 1.0f;
+			float timing = UnityEngine.Random.Range (20, rec_max_seconds);
 			yield return new WaitForSeconds (timing);
 			if (act_obj_cur != (ActObj)cur_act || fx_on == 0)
 				break;

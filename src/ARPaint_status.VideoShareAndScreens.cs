@@ -432,7 +432,7 @@ public partial class ARPaint_status : MonoBehaviour
 					}
 					CameraDevice.Instance.SetFocusMode(CameraDevice.FocusMode.FOCUS_MODE_CONTINUOUSAUTO);
 				}
-				if (freeze_stat != 0)
+				if (freeze_stat != FreezeState.INIT)
 				{
 					freeze_bg.transform.localRotation = Quaternion.Euler(-90f, 180f, 0f);
 				}

@@ -136,13 +136,13 @@ public partial class ARPaint_status : MonoBehaviour {
 	private void _parameter_init() {
 		TextureShot = null;
 		works_tex = null;
-		obj_save_flag = new bool[31];
-		for (tmp_int=1; tmp_int<31; tmp_int++) {
+		obj_save_flag = new bool[(int)ActObj.A_MAX];
+		for (tmp_int=1; tmp_int<(int)ActObj.A_MAX; tmp_int++) {
 			obj_save_flag [tmp_int] = false;
 		}
 
-		obj_share_video_title = new string[31];
-		for (tmp_int=0; tmp_int<31; tmp_int++) {
+		obj_share_video_title = new string[(int)ActObj.A_MAX];
+		for (tmp_int=0; tmp_int<(int)ActObj.A_MAX; tmp_int++) {
 			obj_share_video_title [tmp_int] = "AR欢乐涂视频分享";
 		}
 
@@ -437,12 +437,12 @@ public partial class ARPaint_status : MonoBehaviour {
 		} else {
 			json_ret = null;
 
-			for (tmp_int=0; tmp_int<31; tmp_int++) {
+			for (tmp_int=0; tmp_int<(int)ActObj.A_MAX; tmp_int++) {
 				obj_share_video_title [tmp_int] = PlayerPrefs.GetString ("TITLE_" + obj_names [tmp_int], "AR欢乐涂视频分享");
 			}
 		}
 		if (json_ret != null) {
-			for (tmp_int=0; tmp_int<31; tmp_int++) {
+			for (tmp_int=0; tmp_int<(int)ActObj.A_MAX; tmp_int++) {
 				obj_share_video_title [tmp_int] = (string)json_ret [tmp_int];
 				if (!string.IsNullOrEmpty (obj_share_video_title [tmp_int])) {
 					if (!Debug_on_pc)
