@@ -48,10 +48,10 @@ public partial class ARPaint_status : MonoBehaviour
 								}
 						}
 						if(scan_food2.Count>0){
-								foreach (GameObject tv in scan_food2) {
-									if (tv != null) {
-										if (tv.activeSelf)
-											tv.SetActive (false);
+								foreach (GameObject food in scan_food2) {
+									if (food != null) {
+										if (food.activeSelf)
+											food.SetActive (false);
 									}
 								}
 						}
@@ -165,9 +165,9 @@ public partial class ARPaint_status : MonoBehaviour
 				}
 				public void scan_try_play_stop(){
 				    		if (play_audios.Count > 0) {
-				    				foreach (AudioSource pudio in play_audios) {
-				      					if (pudio != null && pudio.isPlaying) {
-				        						pudio.Stop ();
+				    				foreach (AudioSource play_audio in play_audios) {
+				      					if (play_audio != null && play_audio.isPlaying) {
+				        						play_audio.Stop ();
 				      					}
 				    				}
 				    		}
@@ -451,9 +451,9 @@ public partial class ARPaint_status : MonoBehaviour
 								}
 						}
 						if(scan_food2.Count>0){
-								foreach (GameObject tv in scan_food2) {
-									if (tv != null) {
-											tv.SetActive (false);
+								foreach (GameObject food in scan_food2) {
+									if (food != null) {
+											food.SetActive (false);
 									}
 								}
 						}

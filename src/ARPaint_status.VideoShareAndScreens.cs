@@ -20,9 +20,9 @@ public partial class ARPaint_status : MonoBehaviour
 			{
 				yield return new WaitForSeconds(0.6f);
 			}
-			if (base.gameObject.GetComponent<VodCosUpload>().GetVodShareUrl() != null)
+			if (gameObject.GetComponent<VodCosUpload>().GetVodShareUrl() != null)
 			{
-				share_video_panel.SetActive(value: false);
+				share_video_panel.SetActive(false);
 				_try_freeze_all();
 				if (share_video_panel.GetComponent<CanvasRenderer>().GetComponent<Image>().sprite != null)
 				{
@@ -44,7 +44,7 @@ public partial class ARPaint_status : MonoBehaviour
 			}
 			else
 			{
-				share_note.SetActive(value: true);
+				share_note.SetActive(true);
 			}
 		}
 		isSharing = false;
@@ -54,7 +54,7 @@ public partial class ARPaint_status : MonoBehaviour
 	private IEnumerator _video_link_share_to(int index)
 	{
 		yield return new WaitForSeconds(0.01f);
-		share_video_panel.SetActive(value: false);
+		share_video_panel.SetActive(false);
 		yield return new WaitForEndOfFrame();
 		if (share_video_panel.GetComponent<CanvasRenderer>().GetComponent<Image>().sprite != null)
 		{
@@ -74,7 +74,7 @@ public partial class ARPaint_status : MonoBehaviour
 			_share_video_weibo();
 			break;
 		}
-		share_note.SetActive(value: true);
+		share_note.SetActive(true);
 		isSharing = false;
 	}
 
@@ -84,9 +84,9 @@ public partial class ARPaint_status : MonoBehaviour
 		ShareContent shareContent = new ShareContent();
 		shareContent.SetText("小猴元宝出品");
 		shareContent.SetTitle(obj_share_video_title[(int)act_obj_cur]);
-		shareContent.SetUrl(base.gameObject.GetComponent<VodCosUpload>().GetVodShareUrl());
-		shareContent.SetShareType(6);
-		shareContent.SetImageUrl(base.gameObject.GetComponent<VodCosUpload>().GetVodCoverUrl());
+		shareContent.SetUrl(gameObject.GetComponent<VodCosUpload>().GetVodShareUrl());
+		shareContent.SetShareType(ShareSDK.CONTENT_TYPE_VIDEO);
+		shareContent.SetImageUrl(gameObject.GetComponent<VodCosUpload>().GetVodCoverUrl());
 		ssdk.shareHandler = OnShareResultHandler;
 		ssdk.ShareContent(PlatformType.WeChat, shareContent);
 		Debug.Log("torvemex: _share_video_wechat exit");
@@ -97,9 +97,9 @@ public partial class ARPaint_status : MonoBehaviour
 		Debug.Log("torvemex: _share_video_wechat_m enter ");
 		ShareContent shareContent = new ShareContent();
 		shareContent.SetTitle(obj_share_video_title[(int)act_obj_cur]);
-		shareContent.SetUrl(base.gameObject.GetComponent<VodCosUpload>().GetVodShareUrl());
-		shareContent.SetShareType(6);
-		shareContent.SetImageUrl(base.gameObject.GetComponent<VodCosUpload>().GetVodCoverUrl());
+		shareContent.SetUrl(gameObject.GetComponent<VodCosUpload>().GetVodShareUrl());
+		shareContent.SetShareType(ShareSDK.CONTENT_TYPE_VIDEO);
+		shareContent.SetImageUrl(gameObject.GetComponent<VodCosUpload>().GetVodCoverUrl());
 		ssdk.ShareContent(PlatformType.WeChatMoments, shareContent);
 		Debug.Log("torvemex: _share_video_wechat_m exit ");
 	}
@@ -109,9 +109,9 @@ public partial class ARPaint_status : MonoBehaviour
 		Debug.Log("torvemex: _share_video_qq enter ");
 		ShareContent shareContent = new ShareContent();
 		shareContent.SetText(obj_share_video_title[(int)act_obj_cur]);
-		shareContent.SetImageUrl(base.gameObject.GetComponent<VodCosUpload>().GetVodCoverUrl());
-		shareContent.SetTitleUrl(base.gameObject.GetComponent<VodCosUpload>().GetVodVideoUrl());
-		shareContent.SetShareType(4);
+		shareContent.SetImageUrl(gameObject.GetComponent<VodCosUpload>().GetVodCoverUrl());
+		shareContent.SetTitleUrl(gameObject.GetComponent<VodCosUpload>().GetVodVideoUrl());
+		shareContent.SetShareType(ContentType.Webpage);
 		ssdk.ShareContent(PlatformType.QQ, shareContent);
 		Debug.Log("torvemex: _share_video_qq exit ");
 	}
@@ -122,9 +122,9 @@ public partial class ARPaint_status : MonoBehaviour
 		ShareContent shareContent = new ShareContent();
 		shareContent.SetText("小猴元宝出品");
 		shareContent.SetTitle(obj_share_video_title[(int)act_obj_cur]);
-		shareContent.SetTitleUrl(base.gameObject.GetComponent<VodCosUpload>().GetVodVideoUrl());
-		shareContent.SetImageUrl(base.gameObject.GetComponent<VodCosUpload>().GetVodCoverUrl());
-		shareContent.SetShareType(6);
+		shareContent.SetTitleUrl(gameObject.GetComponent<VodCosUpload>().GetVodVideoUrl());
+		shareContent.SetImageUrl(gameObject.GetComponent<VodCosUpload>().GetVodCoverUrl());
+		shareContent.SetShareType(ShareSDK.CONTENT_TYPE_VIDEO);
 		ssdk.ShareContent(PlatformType.QZone, shareContent);
 		Debug.Log("torvemex: _share_video_qq_space exit ");
 	}
@@ -133,7 +133,7 @@ public partial class ARPaint_status : MonoBehaviour
 	{
 		Debug.Log("torvemex: _share_video_weibo enter ");
 		ShareContent shareContent = new ShareContent();
-		shareContent.SetText("小猴元宝出品 AR欢乐涂视频 " + base.gameObject.GetComponent<VodCosUpload>().GetVodShareUrl());
+		shareContent.SetText("小猴元宝出品 AR欢乐涂视频 " + gameObject.GetComponent<VodCosUpload>().GetVodShareUrl());
 		shareContent.SetShareType(0);
 		ssdk.ShareContent(PlatformType.SinaWeibo, shareContent);
 		Debug.Log("torvemex: _share_video_weibo enter ");
@@ -148,7 +148,7 @@ public partial class ARPaint_status : MonoBehaviour
 		case 2:
 			if (!upload_spinner.activeSelf)
 			{
-				upload_spinner.SetActive(value: true);
+				upload_spinner.SetActive(true);
 			}
 			vodUpLoading = true;
 			if (_upload_cover_pic())
@@ -163,12 +163,12 @@ public partial class ARPaint_status : MonoBehaviour
 			Debug.LogError("torvemex: get cover file url failed!!");
 			if (upload_spinner.activeSelf)
 			{
-				upload_spinner.SetActive(value: false);
+				upload_spinner.SetActive(false);
 			}
 			StartCoroutine(showMsg_delay("请检查网络", 1.5f));
 			if (share_video_panel.activeSelf)
 			{
-				share_video_panel.SetActive(value: false);
+				share_video_panel.SetActive(false);
 				if (share_video_panel.GetComponent<CanvasRenderer>().GetComponent<Image>().sprite != null)
 				{
 					Resources.UnloadAsset(share_video_panel.GetComponent<CanvasRenderer>().GetComponent<Image>().sprite);
@@ -193,8 +193,8 @@ public partial class ARPaint_status : MonoBehaviour
 	public void bu_share_video_exit()
 	{
 		overUI = 1;
-		share_video_panel.SetActive(value: false);
-		share_note.SetActive(value: false);
+		share_video_panel.SetActive(false);
+		share_note.SetActive(false);
 		isSharing = false;
 		if (share_video_panel.GetComponent<CanvasRenderer>().GetComponent<Image>().sprite != null)
 		{
@@ -206,12 +206,12 @@ public partial class ARPaint_status : MonoBehaviour
 	public void bu_share_video_exit_only()
 	{
 		overUI = 1;
-		share_video_panel.SetActive(value: false);
-		share_note.SetActive(value: false);
-		long[] array = ShareREC.ListLocalVideos();
-		if (array.Length > 0 && File.Exists(ShareREC.GetLocalVideoPath(array[array.Length - 1])))
+		share_video_panel.SetActive(false);
+		share_note.SetActive(false);
+		long[] lvList = ShareREC.ListLocalVideos();
+		if (lvList.Length > 0 && File.Exists(ShareREC.GetLocalVideoPath(lvList[lvList.Length - 1])))
 		{
-			File.Delete(ShareREC.GetLocalVideoPath(array[array.Length - 1]));
+			File.Delete(ShareREC.GetLocalVideoPath(lvList[lvList.Length - 1]));
 		}
 		isSharing = false;
 		if (share_video_panel.GetComponent<CanvasRenderer>().GetComponent<Image>().sprite != null)
@@ -226,11 +226,11 @@ public partial class ARPaint_status : MonoBehaviour
 		overUI = 1;
 		if (panel_shot.activeSelf)
 		{
-			panel_shot.SetActive(value: false);
+			panel_shot.SetActive(false);
 		}
 		if (share_panel.activeSelf)
 		{
-			share_panel.SetActive(value: false);
+			share_panel.SetActive(false);
 		}
 		_clear_panel_shot();
 		_clear_share_panel();
@@ -242,11 +242,11 @@ public partial class ARPaint_status : MonoBehaviour
 		overUI = 1;
 		if (panel_shot.activeSelf)
 		{
-			panel_shot.SetActive(value: false);
+			panel_shot.SetActive(false);
 		}
 		if (share_panel.activeSelf)
 		{
-			share_panel.SetActive(value: false);
+			share_panel.SetActive(false);
 		}
 		_clear_panel_shot();
 		_clear_share_panel();
@@ -288,7 +288,7 @@ public partial class ARPaint_status : MonoBehaviour
 
 	public void bu_notes_in_home()
 	{
-		uiSets.show_notes(toShow: false);
+		uiSets.show_notes(false);
 	}
 
 	public void enter_scan_ui()
@@ -303,7 +303,7 @@ public partial class ARPaint_status : MonoBehaviour
 		}
 		if (!web_cam_enabled)
 		{
-			uiSets.show_notes(toShow: true);
+			uiSets.show_notes(true);
 			if (camera_note_sound != null && !camera_note_sound.isPlaying)
 			{
 				camera_note_sound.Play();
@@ -332,39 +332,39 @@ public partial class ARPaint_status : MonoBehaviour
 			StartCoroutine(acc_diy_list_server());
 		}
 		UIAudio.the_music.volume = 0.4f;
-		uiSets.main_canvas.SetActive(value: false);
-		uiSets.scan_canvas.SetActive(value: true);
+		uiSets.main_canvas.SetActive(false);
+		uiSets.scan_canvas.SetActive(true);
 		uiSets.home_hide();
 		_unload_home_bg_texture();
-		ShowingCam.gameObject.SetActive(value: false);
-		uv_camera.gameObject.SetActive(value: true);
+		ShowingCam.gameObject.SetActive(false);
+		uv_camera.gameObject.SetActive(true);
 		uv_camera.depth = -2f;
 		cur_game_stat = GameState.IN_SCAN;
 		bu_spread_all_buttons();
 		uiSets.main_note.GetComponent<Text>().text = string.Empty;
-		objs_home.SetActive(value: true);
-		menu_bu.reg_input_group.SetActive(value: false);
-		menu_bu.Input_SN.gameObject.SetActive(value: false);
+		objs_home.SetActive(true);
+		menu_bu.reg_input_group.SetActive(false);
+		menu_bu.Input_SN.gameObject.SetActive(false);
 		if (share_video_panel.activeSelf)
 		{
-			share_video_panel.SetActive(value: false);
+			share_video_panel.SetActive(false);
 		}
 		if (share_note.activeSelf)
 		{
-			share_note.SetActive(value: false);
+			share_note.SetActive(false);
 		}
 		if (panel_shot.activeSelf)
 		{
-			panel_shot.SetActive(value: false);
+			panel_shot.SetActive(false);
 		}
 		if (share_panel.activeSelf)
 		{
-			share_panel.SetActive(value: false);
+			share_panel.SetActive(false);
 		}
 		Application.targetFrameRate = 25;
 		_start_ar_camera(0);
 		cam_front = false;
-		scan_logo.gameObject.SetActive(value: false);
+		scan_logo.gameObject.SetActive(false);
 		is_eating = false;
 		hunting_stat = 0;
 		obj_touching = 0;
@@ -374,7 +374,7 @@ public partial class ARPaint_status : MonoBehaviour
 		is_speaking = false;
 		env_changing = false;
 		ScanUI.bu_scan_speak.GetComponent<Image>().material = UIMaterial.mat_speak_off;
-		ScanUI.bu_scan_diy.gameObject.SetActive(value: false);
+		ScanUI.bu_scan_diy.gameObject.SetActive(false);
 		is_scaning = 0;
 		wait_for_shot = 0;
 		wait_for_paint = 0;
@@ -385,14 +385,14 @@ public partial class ARPaint_status : MonoBehaviour
 		if (note_retry < 2)
 		{
 			note_retry = 0;
-			StartCoroutine(check_mute_key(last_time: true));
+			StartCoroutine(check_mute_key(true));
 		}
 		StartCoroutine(_handle_helps_scan());
 	}
 
 	private void _stop_ar_camera()
 	{
-		if (!(CameraDevice.Instance == null))
+		if (CameraDevice.Instance != null)
 		{
 			CameraDevice.Instance.Stop();
 			CameraDevice.Instance.Deinit();
@@ -409,7 +409,7 @@ public partial class ARPaint_status : MonoBehaviour
 
 	private void _start_ar_camera(int id)
 	{
-		if (!(CameraDevice.Instance == null))
+		if (CameraDevice.Instance != null)
 		{
 			if (id == 0)
 			{
@@ -469,7 +469,7 @@ public partial class ARPaint_status : MonoBehaviour
 				{
 					animator = aob.scan_obj.GetComponentInChildren<Animator>();
 				}
-				if (!(animator != null))
+				if (animator == null)
 				{
 					break;
 				}
@@ -491,8 +491,8 @@ public partial class ARPaint_status : MonoBehaviour
 		Messenger.Broadcast(ARPaintEvent.MIC_VOC_DISABLE);
 		_load_home_bg_texture();
 		uiSets.home_show();
-		uiSets.main_canvas.SetActive(value: true);
-		uiSets.scan_canvas.SetActive(value: false);
+		uiSets.main_canvas.SetActive(true);
+		uiSets.scan_canvas.SetActive(false);
 		if (isREC)
 		{
 			if (ShareREC.IsAvailable())
@@ -501,11 +501,11 @@ public partial class ARPaint_status : MonoBehaviour
 				ShareREC.StopRecorder();
 			}
 			isREC = false;
-			cur_time_value.gameObject.SetActive(value: false);
+			cur_time_value.gameObject.SetActive(false);
 		}
 		if (share_video_panel.activeSelf)
 		{
-			share_video_panel.SetActive(value: false);
+			share_video_panel.SetActive(false);
 			if (share_video_panel.GetComponent<CanvasRenderer>().GetComponent<Image>().sprite != null)
 			{
 				Resources.UnloadAsset(share_video_panel.GetComponent<CanvasRenderer>().GetComponent<Image>().sprite);
@@ -514,16 +514,16 @@ public partial class ARPaint_status : MonoBehaviour
 		}
 		if (share_note.activeSelf)
 		{
-			share_note.SetActive(value: false);
+			share_note.SetActive(false);
 		}
 		if (share_panel.activeSelf)
 		{
-			share_panel.SetActive(value: false);
+			share_panel.SetActive(false);
 			_clear_share_panel();
 		}
 		if (upload_spinner.activeSelf)
 		{
-			upload_spinner.SetActive(value: false);
+			upload_spinner.SetActive(false);
 		}
 		_clear_panel_shot();
 		StartCoroutine(_asyn_stop_ar_cam());
@@ -533,10 +533,10 @@ public partial class ARPaint_status : MonoBehaviour
 		UIAudio.the_music.Play();
 		UIAudio.the_music.volume = 0.1f;
 		cur_game_stat = GameState.IN_MENU;
-		objs_home.SetActive(value: false);
+		objs_home.SetActive(false);
 		if (menu_bu.reg_group.activeSelf)
 		{
-			menu_bu.reg_group.SetActive(value: false);
+			menu_bu.reg_group.SetActive(false);
 			if (menu_bu.marker_popup.image.sprite != null)
 			{
 				Resources.UnloadAsset(menu_bu.marker_popup.image.sprite);
@@ -546,11 +546,11 @@ public partial class ARPaint_status : MonoBehaviour
 		_ui_obj_unload(menu_bu.bu_notes);
 		if (menu_bu.reg_input_group.activeSelf)
 		{
-			menu_bu.reg_input_group.SetActive(value: false);
+			menu_bu.reg_input_group.SetActive(false);
 		}
 		if (menu_bu.Input_SN.gameObject.activeSelf)
 		{
-			menu_bu.Input_SN.gameObject.SetActive(value: false);
+			menu_bu.Input_SN.gameObject.SetActive(false);
 		}
 		isSharing = false;
 		helps_stat = 0;
@@ -619,18 +619,18 @@ public partial class ARPaint_status : MonoBehaviour
 		switch (des_index)
 		{
 		case 1:
-			bu_des_up.SetActive(value: false);
-			bu_des_next.SetActive(value: true);
+			bu_des_up.SetActive(false);
+			bu_des_next.SetActive(true);
 			break;
 		case 2:
 		case 3:
 		case 4:
-			bu_des_up.SetActive(value: true);
-			bu_des_next.SetActive(value: true);
+			bu_des_up.SetActive(true);
+			bu_des_next.SetActive(true);
 			break;
 		default:
-			bu_des_up.SetActive(value: false);
-			bu_des_next.SetActive(value: false);
+			bu_des_up.SetActive(false);
+			bu_des_next.SetActive(false);
 			break;
 		}
 	}
@@ -639,8 +639,7 @@ public partial class ARPaint_status : MonoBehaviour
 	{
 		ui_des0.unload_des(0);
 		ui_des0.load_des(0, des_index - 1);
-		RawImage[] array = m_des_raw;
-		foreach (RawImage rawImage in array)
+		foreach (RawImage rawImage in m_des_raw)
 		{
 			rawImage.GetComponent<RawImage>().material = mat_des_bu_off;
 		}
@@ -710,13 +709,13 @@ public partial class ARPaint_status : MonoBehaviour
 			_des_stat_update();
 			break;
 		case 5:
-			uiSets.ui_des.SetActive(value: true);
+			uiSets.ui_des.SetActive(true);
 			ui_des0.load();
-			uiSets.ui_des_bu1.SetActive(value: false);
+			uiSets.ui_des_bu1.SetActive(false);
 			ui_des1.clean();
-			uiSets.ui_des_bu2.SetActive(value: false);
+			uiSets.ui_des_bu2.SetActive(false);
 			ui_des2.clean();
-			uiSets.ui_des_bu3.SetActive(value: false);
+			uiSets.ui_des_bu3.SetActive(false);
 			ui_des3.clean();
 			des_index = 4;
 			_des_stop_all_speaking();
@@ -726,25 +725,25 @@ public partial class ARPaint_status : MonoBehaviour
 			break;
 		case 6:
 			_des_speaking(4);
-			uiSets.ui_des.SetActive(value: false);
+			uiSets.ui_des.SetActive(false);
 			ui_des0.clean();
-			uiSets.ui_des_bu3.SetActive(value: false);
+			uiSets.ui_des_bu3.SetActive(false);
 			ui_des3.clean();
-			uiSets.ui_des_bu2.SetActive(value: false);
+			uiSets.ui_des_bu2.SetActive(false);
 			ui_des2.clean();
-			uiSets.ui_des_bu1.SetActive(value: true);
+			uiSets.ui_des_bu1.SetActive(true);
 			ui_des1.load();
 			des_index = 5;
 			break;
 		case 7:
 			_des_speaking(4);
-			uiSets.ui_des.SetActive(value: false);
+			uiSets.ui_des.SetActive(false);
 			ui_des0.clean();
-			uiSets.ui_des_bu3.SetActive(value: false);
+			uiSets.ui_des_bu3.SetActive(false);
 			ui_des3.clean();
-			uiSets.ui_des_bu2.SetActive(value: true);
+			uiSets.ui_des_bu2.SetActive(true);
 			ui_des2.load();
-			uiSets.ui_des_bu1.SetActive(value: false);
+			uiSets.ui_des_bu1.SetActive(false);
 			ui_des1.clean();
 			des_index = 6;
 			break;
@@ -758,7 +757,7 @@ public partial class ARPaint_status : MonoBehaviour
 		case 1:
 		case 2:
 		case 3:
-			uiSets.ui_des.SetActive(value: true);
+			uiSets.ui_des.SetActive(true);
 			ui_des0.load();
 			des_index++;
 			_des_stop_all_speaking();
@@ -767,37 +766,37 @@ public partial class ARPaint_status : MonoBehaviour
 			_des_stat_update();
 			break;
 		case 4:
-			uiSets.ui_des.SetActive(value: false);
+			uiSets.ui_des.SetActive(false);
 			ui_des0.clean();
-			uiSets.ui_des_bu3.SetActive(value: false);
+			uiSets.ui_des_bu3.SetActive(false);
 			ui_des3.clean();
-			uiSets.ui_des_bu2.SetActive(value: false);
+			uiSets.ui_des_bu2.SetActive(false);
 			ui_des2.clean();
-			uiSets.ui_des_bu1.SetActive(value: true);
+			uiSets.ui_des_bu1.SetActive(true);
 			ui_des1.load();
 			_des_speaking(4);
 			des_index = 5;
 			break;
 		case 5:
 			_des_speaking(4);
-			uiSets.ui_des.SetActive(value: false);
+			uiSets.ui_des.SetActive(false);
 			ui_des0.clean();
-			uiSets.ui_des_bu1.SetActive(value: false);
+			uiSets.ui_des_bu1.SetActive(false);
 			ui_des1.clean();
-			uiSets.ui_des_bu2.SetActive(value: true);
+			uiSets.ui_des_bu2.SetActive(true);
 			ui_des2.load();
-			uiSets.ui_des_bu3.SetActive(value: false);
+			uiSets.ui_des_bu3.SetActive(false);
 			ui_des3.clean();
 			des_index = 6;
 			break;
 		case 6:
-			uiSets.ui_des.SetActive(value: false);
+			uiSets.ui_des.SetActive(false);
 			ui_des0.clean();
-			uiSets.ui_des_bu1.SetActive(value: false);
+			uiSets.ui_des_bu1.SetActive(false);
 			ui_des1.clean();
-			uiSets.ui_des_bu2.SetActive(value: false);
+			uiSets.ui_des_bu2.SetActive(false);
 			ui_des2.clean();
-			uiSets.ui_des_bu3.SetActive(value: true);
+			uiSets.ui_des_bu3.SetActive(true);
 			ui_des3.load();
 			des_index = 7;
 			_des_speaking(5);

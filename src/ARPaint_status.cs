@@ -666,19 +666,18 @@ public partial class ARPaint_status : MonoBehaviour {
 		Vector3 v_diff = (targetPoint - runner.transform.position);
 		runner.transform.LookAt (targetPoint);
 		runner.transform.position += v_diff.normalized * speed * Time.deltaTime;
-		float o_siz = hunt_edge.position.x - hunt_center.position.x;
-		o_siz = o_siz > 0 ? o_siz : -1 * o_siz;
-		if (Vector3.Distance (targetPoint, runner.transform.position) < 0.15f * o_siz) {
+		float hunt_radius = hunt_edge.position.x - hunt_center.position.x;
+		hunt_radius = hunt_radius > 0 ? hunt_radius : -1 * hunt_radius;
+		if (Vector3.Distance (targetPoint, runner.transform.position) < 0.15f * hunt_radius) {
 			return true;
 		} else
 			return false;
 	}
 
 	public GameObject get_step_obj(Transform pos, Material mat) {
-		GameObject FootOb = null;
 		float tmp_rate = 1.0f;
 
-		FootOb = Instantiate(step_obj, pos.position, scan_obj.transform.rotation);
+		GameObject FootOb = Instantiate(step_obj, pos.position, scan_obj.transform.rotation);
 		FootOb.GetComponentInChildren<Renderer>().material = mat;
 		if (scan_obj != null) {
 			FootOb.transform.SetParent (scan_obj.transform.parent.transform);
