@@ -7,7 +7,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using System.Net;
-using System.Collections.Generic;
 using UnityEngine.Networking;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -41,11 +40,11 @@ public class VodCosUpload : MonoBehaviour
     private string test_ShareUrlPrefix = "http://rd.arshare.example/Ar/Video/index?file_id=";
     private string m_CheckcodePrefix = "&check_code=";
 
-	private int SIMPLE_VIDEO = 1;
-	private int SIMPLE_COVER = 2;
-	private int SLICE_INIT = 3;
-	private int SLICE_FINISH = 4;
-	private int APPLY_UPLOAD = 5;
+	private const int SIMPLE_VIDEO = 1;
+	private const int SIMPLE_COVER = 2;
+	private const int SLICE_INIT = 3;
+	private const int SLICE_FINISH = 4;
+	private const int APPLY_UPLOAD = 5;
 
 	//设定最大文件长度：3M，如果文件大于这个长度将用断点续传
 	private int m_SliceUploadFileSize = 3145728;
@@ -433,8 +432,8 @@ public class VodCosUpload : MonoBehaviour
         {
             switch (type)
             {
-                case 1:
-                case 4:
+                case SIMPLE_VIDEO:
+                case SLICE_FINISH:
                     bool hasCover = false;
 			        if (m_LocalCoverPath != null && File.Exists(m_LocalCoverPath))
 			        {
@@ -450,14 +449,14 @@ public class VodCosUpload : MonoBehaviour
 				        FinishUpload();
 			        }
                     break;
-                case 2:
+                case SIMPLE_COVER:
                     FinishUpload();
                     break;
-                case 3:
+                case SLICE_INIT:
                     GenerateSliceInfo();
                     StartCoroutine(CosSliceDataUpload());
                     break;
-                case 5:
+                case APPLY_UPLOAD:
                     long fileSize = new FileInfo(m_LocalVideoPath).Length;
                     if (fileSize < m_SliceUploadFileSize)
                     {
