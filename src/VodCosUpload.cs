@@ -11,6 +11,7 @@ using UnityEngine.Networking;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using SimpleJSON;
+using QCloud.CosApi.Common;
 
 public class VodCosUpload : MonoBehaviour
 {
@@ -47,13 +48,13 @@ public class VodCosUpload : MonoBehaviour
 	private const int APPLY_UPLOAD = 5;
 
 	//设定最大文件长度：3M，如果文件大于这个长度将用断点续传
-	private int m_SliceUploadFileSize = 3145728;
+	private int m_SliceUploadFileSize = SLICE_SIZE.SLIZE_SIZE_3M;
 
 	//设置协商验证的过期时间，单位（秒）
 	private int m_ExpiredTime = 180;
 
 	//断点续传每块片大小
-	private int m_SliceSize = 524288;
+	private int m_SliceSize = SLICE_SIZE.SLIZE_SIZE_512K;
 
     //文件上传到的目录(私有文件)
     private int m_UploadClassIdPriv = 352652;
